@@ -56,6 +56,8 @@ public class BasicGameLogic : MonoBehaviour
 	public static int BLACKHOLE_QUBE_IDX = 7;
 	public static int POWER_QUBE_IDX = 8;
 	public static int DUPLICATE_QUBE_IDX = 9;
+	// The Cube War intro scene
+	public static int CUBEMODE_SCENE = 11;
 
 	// Amount of seconds of a speed at which qubes appear
 	public static float QubeProducePeriod = 0.3f;

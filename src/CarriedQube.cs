@@ -83,7 +83,7 @@ public class CarriedQube : MonoBehaviour
 					}
 				}
 				else if( upperQube.m_qubeStatus == QubeObject.QubeStatus.DROP ||
-				    	 upperQube.m_qubeStatus == QubeObject.QubeStatus.NONE )
+				    	 upperQube.m_qubeStatus == QubeObject.QubeStatus.IDLE )
 				{
 					// 高度相等
 					if( gameObject.transform.position.y + 30f >= upperQube.transform.position.y - 30f )

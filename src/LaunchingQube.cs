@@ -165,7 +165,7 @@ public class LaunchingQube : MonoBehaviour {
                     }
                 }
                 else if (nextUpQube.m_qubeStatus == QubeObject.QubeStatus.DROP ||
-                            nextUpQube.m_qubeStatus == QubeObject.QubeStatus.DEFAULT)
+                            nextUpQube.m_qubeStatus == QubeObject.QubeStatus.IDLE)
                 {
                     if ((transform.position.y + 30f) >= (nextUpQube.transform.position.y - 30f))
                     {
