@@ -23,7 +23,7 @@ namespace Player
 			}
 			Debug.Quiet = true;
 			Scenes.RegisterAll();
-			EngineHost.Load(scene);
+			Session.Start(scene);
 			string line;
 			while ((line = Console.ReadLine()) != null) Console.Write(Session.Execute(line));
 			return 0;

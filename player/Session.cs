@@ -10,6 +10,15 @@ namespace Player
 	{
 		static float Num(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
+		/// <summary>Loads scene 0; for another scene, runs the start-up until it leaves scene 0, then loads that scene.</summary>
+		public static void Start(string scene)
+		{
+			EngineHost.Load("0");
+			if (scene == "0" || scene == "Init") return;
+			for (int i = 0; i < 1000 && Application.loadedLevel == 0; i++) EngineHost.Frame();
+			EngineHost.Load(scene);
+		}
+
 		/// <summary>Runs one command; answers what it prints (the listing of show, or an error).</summary>
 		public static string Execute(string line)
 		{

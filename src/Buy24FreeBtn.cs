@@ -30,7 +30,7 @@ public class Buy24FreeBtn : MonoBehaviour {
 	public KtServer KTServer;
 	private GameObject m_ktServerMgr;
 	
-	public string androidItemID = "iap_daily_pass";
+	public string androidItemID = "iap_daily_pass2";
 
 	
 	private Color m_invalidColor = new Color(0.5f, 0.5f, 0.5f, 0.5f);

@@ -9,7 +9,7 @@ public class Buy2XBtn : MonoBehaviour {
 	static GameObject doubleCubeOff_ex2D;
 	
 	public iAPManager Manager;
-	public string androidItemID = "iap_double_pay";
+	public string androidItemID = "iap_double_pay2";
 	Color m_invalidColor;
 	Color m_validColor;
 	

@@ -8,7 +8,7 @@ public class Buy50KBtn : MonoBehaviour {
 	static GameObject fiftykCubeOff_ex2D;
 	
 	public iAPManager Manager;
-	public string androidItemID = "iap_new_cubes_100k_";
+	public string androidItemID = "iap_new_cubes100k_";
 	Color m_invalidColor;
 	Color m_validColor;
 	public System.Collections.Generic.List< Texture > JPMat;

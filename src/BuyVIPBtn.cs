@@ -9,7 +9,7 @@ public class BuyVIPBtn : MonoBehaviour {
 	static GameObject doubleCubeOff_ex2D;
 	
 	public iAPManager Manager;
-	public string androidItemID = "iap_vip";
+	public string androidItemID = "iap_vip2";
 	Color m_invalidColor;
 	Color m_validColor;
 	

@@ -39,7 +39,8 @@ namespace GameServer
 		// daily-pass text the game reads as "no pass".
 		public const string DefaultData = "{\"Nickname\":\"\",\"IAPCubeDouble\":\"\",\"IAPDailyPassEndTime\":\"1/1/0002 12:00:00 AM\",\"IAPVIP\":\"\",\"Cubes\":\"\"}";
 
-		static readonly JsonSerializerOptions JsonOptions = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
+		static readonly JsonSerializerOptions JsonOptions = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true,
+			Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
 		public State State = new State();
 		public string Url { get; private set; }
