@@ -169,6 +169,8 @@ public class QubeObject : MonoBehaviour
             // Score ends in DestroyQube, which removes the block at the end of the frame.
             if (m_fConnectionDuration >= m_fCollectTime)
             {
+                GameObject energy = Instantiate(QubeEnegyPrefab, gameObject.transform.position, QubeEnegyPrefab.transform.rotation) as GameObject;
+                energy.GetComponent<EnergyCollectting>().SetTabbedGameObj(m_tabbedQubeObj);
                 Score();
 
                 m_fConnectionDuration = 0.0f;
