@@ -22,6 +22,7 @@ public class BezierController : MonoBehaviour
 	
 	private void Start ()
     {	    
+        path.SetControlPoints(controlPoints);
 	}
     
     // Update is called once per frame

@@ -62,7 +62,7 @@ public class BezierPath
         
         if (_drawingMode == BezierInterpolationMode.Vertex)
         {
-            mReturn = ControlPoints;
+            mReturn = new List<Vector3>(ControlPoints);
         }
         else if (_drawingMode == BezierInterpolationMode.Lerp)
         {
