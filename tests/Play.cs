@@ -3,6 +3,7 @@ using System;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -21,6 +22,7 @@ namespace Tests
 			if (!registered) { Scenes.RegisterAll(); registered = true; }
 			UnityEngine.Debug.Quiet = true;
 			EngineHost.Reset();
+			ResetStatics();
 			PlayerPrefs.FilePath = null;
 			PlayerPrefs.DeleteAll();
 			ArcaletGame.Reset();
@@ -29,6 +31,18 @@ namespace Tests
 			FacebookCombo.AccountFile = facebook;
 			UnityEngine.Random.seed = 1;
 			Session.Start(scene);
+		}
+
+		// A new process starts the game's statics afresh; here each test does: defaults, then the initialisers again.
+		static void ResetStatics()
+		{
+			foreach (Type type in typeof(KtServer).Assembly.GetTypes())
+			{
+				if (type.ContainsGenericParameters) continue;
+				foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+					if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+				type.TypeInitializer?.Invoke(null, null);
+			}
 		}
 
 		/// <summary>Runs player commands; answers what they print.</summary>

@@ -167,7 +167,8 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		// The nearest enabled box collider of an active object whose world box holds the ray's x, y.
+		// The nearest enabled box collider of an active object whose world box holds the ray's x, y and
+		// does not lie wholly behind its origin.
 		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, float.PositiveInfinity); }
 		public static bool Raycast(Ray ray, out RaycastHit hit, float distance)
 		{
@@ -181,6 +182,7 @@ namespace UnityEngine
 				Vector3 c = go.transform.position + go.transform.rotation * new Vector3(box.center.x * s.x, box.center.y * s.y, box.center.z * s.z);
 				Vector3 half = Abs(go.transform.rotation * new Vector3(box.size.x * s.x, box.size.y * s.y, box.size.z * s.z)) * 0.5f;
 				if (Math.Abs(ray.origin.x - c.x) > half.x || Math.Abs(ray.origin.y - c.y) > half.y) continue;
+				if (c.z + half.z < ray.origin.z) continue;
 				float d = c.z - half.z - ray.origin.z;
 				if (d < 0) d = 0;
 				if (d > distance || d >= best) continue;
