@@ -7,15 +7,8 @@ using Xunit;
 
 namespace Tests
 {
-	public class ShopTests : IDisposable
+	public class ShopTests
 	{
-		// VIP and the daily pass end time live in statics a fresh start does not reset: leave none behind.
-		public void Dispose()
-		{
-			GlobalConfigObject.SetVIP(0);
-			GlobalConfigObject.SetDailyPassEndTime(default(DateTime));
-		}
-
 		static string CubesShown() { return Play.Get<exSpriteFont>("uCubesNum_ex2D").text; }
 
 		static string Sprite(string name) { return Play.Get<exSprite>(name).spriteName; }
