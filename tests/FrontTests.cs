@@ -26,12 +26,13 @@ namespace Tests
 			Play.Do("tap infinityBtn_Dummy", "wait 3");
 			Assert.Equal(menu, Application.loadedLevelName);
 
+			// The game holds the time scale at 0 until its countdown ends, so it comes last.
 			var cases = new[] {
-				("infinityBtn_Dummy", Mode.INFINITY, "RocketQubeGame"),
 				("1MinBtn_Dummy", Mode.ONEMIN, "CubeShop"),
 				("cubeWarBtn_Dummy", Mode.CUBEWAR, "CountrySelection"),
 				("country", Mode.CUBEWAR, "CubeWarIntro"),
-				(shop, Mode.LINK, "Store") };
+				(shop, Mode.LINK, "Store"),
+				("infinityBtn_Dummy", Mode.INFINITY, "RocketQubeGame") };
 			foreach (var (button, mode, scene) in cases)
 			{
 				Play.Do("load " + menu);

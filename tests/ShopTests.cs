@@ -46,7 +46,8 @@ namespace Tests
 			Assert.Equal(400, GlobalConfigObject.GetNumCubes());
 			Assert.Equal("400", Saved(gw).Value.GetProperty("Cubes").GetString());
 
-			Play.Do("load 2", "wait 2", "tap backBtn_Dummy", "wait 3");
+			OpenCubeShop(1000);
+			Play.Do("tap backBtn_Dummy", "wait 3");
 			Assert.Equal(1, Application.loadedLevel);
 		}
 
