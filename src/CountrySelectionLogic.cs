@@ -398,7 +398,7 @@ public class CountrySelectionLogic : MonoBehaviour
 							// All row colliders are turned off while the board is shown, so no
 							// other row can be picked until HideConfirmation re-enables them.
 							Confirmation.ToSelection();
-							Confirmation.ShowSelectedCountry(selectedCode, GetCountryName(selectedCode), GetCountryNumber(selectedCode));
+							Confirmation.ShowSelectedCountry(selectedCode, GetCountryName(selectedCode).Replace(";", " "), GetCountryNumber(selectedCode));
 							
 							DisableAllContents();
 							SelectedCountry= CSO;

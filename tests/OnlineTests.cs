@@ -27,13 +27,20 @@ namespace Tests
 			return string.Join("\n", log.ToString().Split('\n').Where(l => l.StartsWith("Error") || l.StartsWith("Exception")));
 		}
 
-		/// <summary>A returning player before the first frame: an Arcalet account in the prefs and its data on the gateway.</summary>
-		static string ReturningPlayer(Play.Server gw, string data)
+		/// <summary>A new Arcalet account: its "userid" and "passwd".</summary>
+		static Hashtable ArcaletAccount()
 		{
 			var game = new ArcaletGame();
 			Hashtable account = null;
 			ArcaletSystem.ApplyNewUser(game, "", null, (code, answer, token) => account = (Hashtable)answer, null, true);
 			game.EventDispatcher();
+			return account;
+		}
+
+		/// <summary>A returning player before the first frame: an Arcalet account in the prefs and its data on the gateway.</summary>
+		static string ReturningPlayer(Play.Server gw, string data)
+		{
+			Hashtable account = ArcaletAccount();
 			string id = account["userid"].ToString();
 			PlayerPrefs.SetString("SysAcc", id);
 			PlayerPrefs.SetString("SysPw", account["passwd"].ToString());
@@ -62,10 +69,26 @@ namespace Tests
 			});
 			Assert.Equal("", errors);
 			Assert.Equal("Tutorial", Application.loadedLevelName);
-			string id = PlayerPrefs.GetString("SysAcc");
-			Assert.StartsWith("u", id);
-			Assert.NotEqual("", PlayerPrefs.GetString("SysPw"));
+			var saved = new ArcaletGame(PlayerPrefs.GetString("SysAcc"), PlayerPrefs.GetString("SysPw"), "", "", null);
+			int launched = -1;
+			saved.onCompletion += (code, game) => launched = code;
+			saved.STALaunch();
+			saved.EventDispatcher();
+			Assert.Equal(ArcaletGame.Ok, launched);
 			Assert.Equal(GameServer.Gateway.DefaultData, Server.DLString);
+		}
+
+		// Job 2: on the login screen, play logs in (the gateway's data is loaded) and opens the main menu.
+		[Fact]
+		public void GuestLogin_TapPlay_LoadsData_MainMenu()
+		{
+			using var gw = Play.Gateway();
+			Play.Start("Login", gw.Url);
+			gw.Gateway.State.Accounts[GlobalConfigObject.GetSysAcc()] = new GameServer.Account { Data = GameServer.Gateway.DefaultData.Replace("\"Cubes\":\"\"", "\"Cubes\":\"500\"") };
+			string errors = Errors(() => Play.Do("wait 2", "tap LoginPlayBtn_Dummy", "wait 3"));
+			Assert.Equal("", errors);
+			Assert.Equal(1, Application.loadedLevel);
+			Assert.Equal(500, GlobalConfigObject.GetNumCubes());
 		}
 
 		// Job 17: login loads the saved data (then the main menu, as the tutorial is done); VIP adds 10000 cubes
@@ -96,11 +119,8 @@ namespace Tests
 		{
 			using var gw = Play.Gateway();
 			Play.Start("0", gw.Url);
-			var rival = new ArcaletGame();
-			Hashtable account = null;
-			ArcaletSystem.ApplyNewUser(rival, "", null, (code, answer, token) => account = (Hashtable)answer, null, true);
-			rival.EventDispatcher();
-			rival = new ArcaletGame(account["userid"].ToString(), account["passwd"].ToString(), "", "", null);
+			Hashtable account = ArcaletAccount();
+			var rival = new ArcaletGame(account["userid"].ToString(), account["passwd"].ToString(), "", "", null);
 			rival.STALaunch();
 			ArcaletScore.CommitLeaderBoard(rival, "LEADERBOARD_GUID_PLACEHOLDER", 0, "900", (code, token) => { }, null);
 			Play.Do("wait 3");
@@ -115,6 +135,63 @@ namespace Tests
 			Assert.True(board.IsLeaderBoardLoaded());
 			Assert.Equal("2", board.GetBestRankStr());
 			Assert.Equal("2", board.GetGlobalRankStr());
+		}
+
+		// Job 19: a Cube War game with a bought special cube; the score button's board sends the games per mode,
+		// special cubes used and blocks got with the record.
+		[Fact]
+		public void PlayStatistics_SentWithTheRecord()
+		{
+			using var gw = Play.Gateway();
+			Play.Start("2", gw.Url);
+			GlobalConfigObject.SetGameMode(GlobalConfigObject.GameMode.CUBEWAR);
+			GlobalConfigObject.SetNumCubes(5000);
+			PlayerPrefs.SetString("Country", "TW");
+			Play.Do("load 2", "wait 2", "tap explosionCubeBtn_Dummy", "wait 1", "tap playBtn_Dummy", "wait 4");
+			for (int i = 0; i < 200 && !Play.Shown("scoreOff_ex2D"); i++)
+			{
+				QubeObject group = EngineHost.Objects.Select(g => g.GetComponent<QubeObject>())
+					.FirstOrDefault(q => q != null && q.GetStatus() == QubeObject.QubeStatus.IDLE && q.QuickCheckNeighborhood());
+				if (group != null) Play.Do(FormattableString.Invariant($"tapat {group.transform.position.x} {group.transform.position.y}"));
+				Play.Do("wait 0.5");
+			}
+			Play.Do("tap scoreBtn_Dummy", "wait 3");
+			Assert.Equal("LeaderBoard", Application.loadedLevelName);
+			GameServer.Account stored = gw.Gateway.State.Accounts[GlobalConfigObject.GetSysAcc()];
+			Assert.Equal("0,0,1", stored.Games);
+			Assert.Equal("1,0,0,0,0", stored.Item);
+			Assert.NotEqual("0", stored.Blocks);
+			Assert.Equal(GlobalConfigObject.GetCubesGot(), stored.Blocks);
+		}
+
+		// Job 24: a Facebook account in a One-minute game sends its friends who have the game; the debug panel's
+		// buttons show the reply, send again, log out of Facebook and delete the prefs.
+		[Fact]
+		public void FriendSync_OneMinuteGame_SendsFriends_DebugPanelWorks()
+		{
+			using var gw = Play.Gateway();
+			string facebook = Path.GetTempFileName();
+			const string account = "{\"id\":\"100\",\"name\":\"Ann\",\"friends\":[{\"id\":\"200\",\"name\":\"Bob\",\"installed\":true},{\"id\":\"300\",\"name\":\"Cy\"}]}";
+			File.WriteAllText(facebook, account);
+			try
+			{
+				Play.Start("3", gw.Url, facebook);
+				Server.CheckFBAccountExistance("100");
+				GlobalConfigObject.SetGameMode(GlobalConfigObject.GameMode.ONEMIN);
+				Play.Do("wait 0.1");
+				Assert.Equal(new[] { "facebook:200" }, gw.Gateway.State.Accounts["facebook:100"].Friends);
+
+				File.WriteAllText(facebook, account.Replace("\"Cy\"", "\"Cy\",\"installed\":true"));
+				Play.Do("gui FB Func");
+				Assert.Contains(EngineHost.GuiLabels, l => l.Contains("200:::::Bob"));
+				Play.Do("gui Get Friends Playing", "wait 0.1");
+				Assert.Equal(new[] { "facebook:200", "facebook:300" }, gw.Gateway.State.Accounts["facebook:100"].Friends);
+				Play.Do("gui Logout");
+				Assert.False(FacebookCombo.isSessionValid());
+				Play.Do("gui DelAllKey");
+				Assert.False(PlayerPrefs.HasKey("SysAcc"));
+			}
+			finally { File.Delete(facebook); }
 		}
 
 		// Rule: each request carries the step of the last key the gateway answered, and the reply's key is kept.

@@ -34,12 +34,11 @@ namespace Player
 			masq.SetActive(false);
 			BuyCubesLogic logic = Stage.Obj("BuyCubesLogic").AddComponent<BuyCubesLogic>();
 			logic.Masq = masq.GetComponent<exSprite>();
-			logic.startColor = new Color(1, 1, 1, 0);
+			logic.startColor = new Color(1, 1, 1, 0.5f);
 			logic.targetColor = Color.white;
 			logic.Content = content;
 			logic.JPMat = Tex("cubeShop_JP");
 			logic.buycubeBGM = Stage.Clip("buycubeBGM");
-			logic.kamera = cam;
 
 			// Special cubes (cube id and price are the scripts' defaults).
 			OnOff("explosionCube", -150, 220, "explosionCubeOff", "explosionCubeOn");
