@@ -1113,7 +1113,7 @@ public class BasicGameLogic : MonoBehaviour
 		if(!inRocketHigh){
 			rocketHighEnergy ++;
 		}
-		curDropSpeed = m_GameCubes / speedPerCubes;
+		curDropSpeed = (float)m_GameCubes / speedPerCubes;
 		m_GameCubes ++;
 		m_cubesGainGUI.GetComponent<exSpriteFont>().text = m_GameCubes.ToString();
 	}
