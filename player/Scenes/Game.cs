@@ -88,32 +88,21 @@ namespace Player
 			game.BGFX = bgfx.GetComponent<ParticleSystem>();
 			game.rocketHighFont = rocketHigh;
 			BlockParts parts = new BlockParts();
+			Material cooldown = Stage.Mat("qube_cooldown");
 			game.QubePrefab = EngineHost.Prefab(Block("qube", "qube_red", parts));
-			GameObject pyramid = Block("pyramidQube", "qube_pyramid", parts);
-			pyramid.AddComponent<PyramidQubeObject>().m_launchEffect = Effect("pyramidLaunchEff");
-			game.PyramidQubePerfab = EngineHost.Prefab(pyramid);
-			GameObject diamond = Block("diamondQube", "qube_diamond", parts);
-			DiamondQubeObject cycle = diamond.AddComponent<DiamondQubeObject>();
-			cycle.g_diamondQubeMat = QubeColours.Select(c => Stage.Mat("qube_diamond_" + c)).ToArray();
-			cycle.g_cdQubeMat = Stage.Mat("qube_cooldown");
-			game.DiamondQubePerfab = EngineHost.Prefab(diamond);
-			GameObject blackhole = Block("blackholeQube", "qube_blackhole", parts);
-			blackhole.AddComponent<BlackHoleQubeObject>().m_explosionEff = Effect("blackholeExplosionEff");
-			game.BlackholeQubePerfab = EngineHost.Prefab(blackhole);
-			GameObject powerQube = Block("powerQube", "qube_power", parts);
-			PowerQubeObject power = powerQube.AddComponent<PowerQubeObject>();
-			power.m_powerEffect = Effect("powerEff");
-			GameObject screen = Stage.Plane("powerModeScreenEff", 0, 0, 80);
-			AudioSource hum = screen.AddComponent<AudioSource>();
-			hum.clip = Stage.Clip("powerMode");
-			hum.loop = true;
-			power.m_powerModeScreenEffect = EngineHost.Prefab(screen);
-			game.PowerQubePerfab = EngineHost.Prefab(powerQube);
-			GameObject duplicate = Block("duplicateQube", "qube_duplicate", parts);
-			DuplicateQubeObject dup = duplicate.AddComponent<DuplicateQubeObject>();
-			dup.g_duplicateQubeMat = QubeColours.Select(c => Stage.Mat("qube_duplicate_" + c)).ToArray();
-			dup.g_cdQubeMat = Stage.Mat("qube_cooldown");
-			game.DuplicateQubePerfab = EngineHost.Prefab(duplicate);
+			game.PyramidQubePerfab = Special<PyramidQubeObject>("pyramid", parts, p => p.m_launchEffect = Effect("pyramidLaunchEff"));
+			game.DiamondQubePerfab = Special<DiamondQubeObject>("diamond", parts, d => { d.g_diamondQubeMat = ColourMats("qube_diamond_"); d.g_cdQubeMat = cooldown; });
+			game.BlackholeQubePerfab = Special<BlackHoleQubeObject>("blackhole", parts, b => b.m_explosionEff = Effect("blackholeExplosionEff"));
+			game.PowerQubePerfab = Special<PowerQubeObject>("power", parts, p =>
+			{
+				p.m_powerEffect = Effect("powerEff");
+				GameObject screen = Stage.Plane("powerModeScreenEff", 0, 0, 80);
+				AudioSource hum = screen.AddComponent<AudioSource>();
+				hum.clip = Stage.Clip("powerMode");
+				hum.loop = true;
+				p.m_powerModeScreenEffect = EngineHost.Prefab(screen);
+			});
+			game.DuplicateQubePerfab = Special<DuplicateQubeObject>("duplicate", parts, d => { d.g_duplicateQubeMat = ColourMats("qube_duplicate_"); d.g_cdQubeMat = cooldown; });
 
 			GameOverBehaviour over = logic.AddComponent<GameOverBehaviour>();
 			over.comboBonusFont = combo;
@@ -177,6 +166,7 @@ namespace Player
 			go.transform.localScale = new Vector3(scale, scale, scale);
 			go.AddComponent<BoxCollider>().size = new Vector3(0.09f, 0.09f, 0.09f);
 			QubeObject qube = go.AddComponent<QubeObject>();
+			// Colour i: g_QubeMat[2i] resting, [2i + 1] collecting.
 			qube.g_QubeMat = QubeColours.SelectMany(c => new[] { Stage.Mat("qube_" + c), Stage.Mat("qube_" + c + "_collect") }).ToArray();
 			qube.g_cdQubeMat = Stage.Mat("qube_cooldown");
 			qube.m_fCollectTime = 0.2f;
@@ -203,6 +193,16 @@ namespace Player
 			launch.comboSFX = Stage.Clip("combo");
 			return go;
 		}
+
+		// A special block's prefab: a block with its own material and script T, set up by set.
+		static GameObject Special<T>(string name, BlockParts parts, System.Action<T> set) where T : MonoBehaviour
+		{
+			GameObject go = Block(name + "Qube", "qube_" + name, parts);
+			set(go.AddComponent<T>());
+			return EngineHost.Prefab(go);
+		}
+
+		static Material[] ColourMats(string prefix) { return QubeColours.Select(c => Stage.Mat(prefix + c)).ToArray(); }
 
 		// The fragment spawner: a fading sprite per colour, and the cooldown fragment.
 		static GameObject FragPrefabs()
