@@ -46,28 +46,20 @@ namespace UnityEngine
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 	}
 
-	public class Shader : Object
-	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
-	}
-
 	public class Material : Object
 	{
 		public Color color = new Color(1, 1, 1, 1);
 		public Texture mainTexture;
-		public Shader shader;
 
 		public System.Collections.Generic.Dictionary<string, Color> colors = new System.Collections.Generic.Dictionary<string, Color>();
 
 		public Material(string name) { this.name = name; }
 		public void SetColor(string property, Color value) { colors[property] = value; }
-		public Material(Shader shader) { this.shader = shader; name = shader?.name; }
 		public Material(Material source)
 		{
 			name = source.name;
 			color = source.color;
 			mainTexture = source.mainTexture;
-			shader = source.shader;
 			colors = new System.Collections.Generic.Dictionary<string, Color>(source.colors);
 		}
 	}
@@ -82,16 +74,13 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public bool loop, mute, playOnAwake;
-		public float volume = 1f, pitch = 1f, time;
+		public bool loop;
 		public bool isPlaying { get; private set; }
-		public AudioClip lastOneShot;
 
 		public void Play() { isPlaying = clip != null; }
 		public void Pause() { isPlaying = false; }
-		public void Stop() { isPlaying = false; time = 0; }
-		public void PlayOneShot(AudioClip shot) { lastOneShot = shot; }
-		public void PlayOneShot(AudioClip shot, float volumeScale) { lastOneShot = shot; }
+		public void Stop() { isPlaying = false; }
+		public void PlayOneShot(AudioClip shot) { }
 	}
 
 	public class AnimationClip : Object
@@ -142,7 +131,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public bool orthographic = true;
-		public float orthographicSize = Screen.height / 2f;
 
 		public static Camera main
 		{

@@ -28,7 +28,7 @@ namespace UnityEngine
 
 		static GameObject CopyObjects(GameObject source, Transform parent, Dictionary<object, object> map)
 		{
-			var go = new GameObject(source.name) { tag = source.tag };
+			var go = new GameObject(source.name);
 			go.activeSelfValue = source.activeSelfValue;
 			map[source] = go;
 			map[source.transform] = go.transform;

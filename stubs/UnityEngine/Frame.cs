@@ -141,7 +141,6 @@ namespace UnityEngine
 			foreach (var d in doomed.Where(d => d.at <= Time.time + 1e-5f).ToList()) { doomed.Remove(d); if (!d.obj.destroyed) Kill(d.obj); }
 			objects.RemoveAll(g => g.destroyed);
 			Time.time += Time.deltaTime;
-			Time.frameCount++;
 			if (pendingLevel != null)
 			{
 				string level = pendingLevel;
@@ -160,9 +159,8 @@ namespace UnityEngine
 		public static void Click(Vector3 screen)
 		{
 			Input.mousePosition = screen;
-			Input.down = Input.held = true;
+			Input.down = true;
 			Frame();
-			Input.held = false;
 			Input.up = true;
 			Frame();
 		}
@@ -195,9 +193,8 @@ namespace UnityEngine
 		public static float fixedDeltaTime { get; set; } = EngineHost.FrameTime;
 		public static float timeScale { get; set; } = 1f;
 		public static float time { get; internal set; }
-		public static int frameCount { get; internal set; }
 		internal static float fixedDue;
-		internal static void Reset() { time = 0; frameCount = 0; timeScale = 1; fixedDue = 0; deltaTime = EngineHost.FrameTime; }
+		internal static void Reset() { time = 0; timeScale = 1; fixedDue = 0; deltaTime = EngineHost.FrameTime; }
 	}
 
 	public struct Touch
@@ -209,17 +206,16 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		internal static bool down, up, held;
+		internal static bool down, up;
 		internal static Touch[] touchList = new Touch[0];
 		public static Vector3 mousePosition { get; internal set; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
-		public static bool GetMouseButton(int button) { return button == 0 && held; }
 		public static int touchCount { get { return touchList.Length; } }
 		public static Touch[] touches { get { return touchList.ToArray(); } }
 		public static Touch GetTouch(int index) { return touchList[index]; }
 		internal static void EndFrame() { down = up = false; touchList = new Touch[0]; }
-		internal static void Reset() { EndFrame(); held = false; mousePosition = new Vector3(); }
+		internal static void Reset() { EndFrame(); mousePosition = new Vector3(); }
 	}
 
 	public static class Application
@@ -251,7 +247,6 @@ namespace UnityEngine
 	{
 		public static bool Button(Rect position, string text) { return GUILayout.Button(text); }
 		public static string TextArea(Rect position, string text) { EngineHost.guiLabels.Add(text); return text; }
-		public static void Label(Rect position, string text) { EngineHost.guiLabels.Add(text); }
 	}
 
 	// A button answers true in the frame the host presses its label; every label drawn is recorded.
@@ -265,8 +260,6 @@ namespace UnityEngine
 		public static void Label(string text, params GUILayoutOption[] options) { EngineHost.guiLabels.Add(text); }
 		public static void BeginHorizontal(params GUILayoutOption[] options) { }
 		public static void EndHorizontal() { }
-		public static void BeginVertical(params GUILayoutOption[] options) { }
-		public static void EndVertical() { }
 	}
 
 	// Gizmos draw nothing here.
