@@ -1,4 +1,4 @@
-// The start: dotnet run --project player -- [--gateway URL] [--prefs FILE] [--facebook FILE] [--seed N] [SCENE]
+// The start: dotnet run --project player -- [--gateway URL] [--prefs FILE] [--facebook FILE] [--arcalet FILE] [--seed N] [SCENE]
 // Registers every scene, loads SCENE (default 0) and reads commands from standard input.
 using System;
 using UnityEngine;
@@ -17,6 +17,7 @@ namespace Player
 					case "--gateway": KtServer.GatewayURL = args[++i]; break;
 					case "--prefs": PlayerPrefs.FilePath = args[++i]; break;
 					case "--facebook": FacebookCombo.AccountFile = args[++i]; break;
+					case "--arcalet": ArcaletGame.DataFile = args[++i]; break;
 					case "--seed": UnityEngine.Random.seed = int.Parse(args[++i]); break;
 					default: scene = args[i]; break;
 				}
