@@ -35,7 +35,8 @@ public class ArcaletGame : IDisposable
 		loaded = false;
 	}
 
-	// Reads the file's accounts and leaderboards once.
+	// Reads the file's accounts and leaderboards once; called where a session starts (STALaunch,
+	// ApplyNewUser), as the leaderboard calls need a launched session first.
 	internal static void Load ()
 	{
 		if (loaded) return;
@@ -119,7 +120,6 @@ public static class ArcaletScore
 			game.Post(() => callback(ArcaletGame.NotLaunched, token));
 			return;
 		}
-		ArcaletGame.Load();
 		int value = int.Parse(score);
 		List<KeyValuePair<string, int>> board;
 		if (!ArcaletGame.boards.TryGetValue(leaderBoardGuid, out board)) ArcaletGame.boards[leaderBoardGuid] = board = new List<KeyValuePair<string, int>>();
@@ -138,7 +138,6 @@ public static class ArcaletScore
 			game.Post(() => callback(ArcaletGame.NotLaunched, null, token));
 			return;
 		}
-		ArcaletGame.Load();
 		List<KeyValuePair<string, int>> board;
 		ArcaletGame.boards.TryGetValue(leaderBoardGuid, out board);
 		List<Hashtable> rows = (board ?? new List<KeyValuePair<string, int>>()).OrderByDescending(e => e.Value)
