@@ -38,9 +38,9 @@ public class BezierController : MonoBehaviour
         //draw the handles and text
         Matrix4x4 objToWorldMatrix = gameObject.transform.localToWorldMatrix;
 
-        // Stops before the last point, which keeps the i + 1 read in the third branch inside the
-        // list; with editingIndex 4, points 3, 4 and 5 get radius 1.
-        for (int i = 0; i < controlPoints.Count - 1; i++)
+        // Draws every point; the third branch joins a handle to the anchor after it only where there
+        // is one. With editingIndex 4, points 3, 4 and 5 get radius 1.
+        for (int i = 0; i < controlPoints.Count; i++)
         {
             float radius = 0.25f;
             if (i == editingIndex || i == editingIndex - 1 || i == editingIndex + 1)
@@ -63,7 +63,8 @@ public class BezierController : MonoBehaviour
             {
                 Gizmos.color = Color.cyan;
                 Gizmos.DrawSphere(objToWorldMatrix.MultiplyPoint(controlPoints[i]), radius);
-                Gizmos.DrawLine(objToWorldMatrix.MultiplyPoint(controlPoints[i]), objToWorldMatrix.MultiplyPoint(controlPoints[i + 1]));
+                if (i + 1 < controlPoints.Count)
+                    Gizmos.DrawLine(objToWorldMatrix.MultiplyPoint(controlPoints[i]), objToWorldMatrix.MultiplyPoint(controlPoints[i + 1]));
             }
         }
         

@@ -35,14 +35,14 @@ public class BezierPath
     // constructor
     public BezierPath(List<Vector3> _points)
     {
-        // Pads the list by repeating its last point, so the added points sit on top of the end and
-        // add no new shape.
+        // Pads the list by repeating its last point up to a count of 3n + 1, so the added points sit
+        // on top of the end and add no new shape; an empty list stays empty.
         ControlPoints = _points;
         SEGMENTS_PER_CURVE = 6;
         // insert the needed control points
-        if ((ControlPoints.Count + 2) % 3 != 0)
+        if (ControlPoints.Count > 0 && (ControlPoints.Count + 2) % 3 != 0)
         {
-            int delta = (ControlPoints.Count + 2) % 3;
+            int delta = 3 - (ControlPoints.Count + 2) % 3;
             if (delta != 3)
             	for (int i = 0; i < delta; i++)
                     ControlPoints.Add(ControlPoints[ControlPoints.Count - 1]);
@@ -66,8 +66,8 @@ public class BezierPath
         }
         else if (_drawingMode == BezierInterpolationMode.Lerp)
         {
-            // With SEGMENTS_PER_CURVE 6 each group adds 12 points, alternating between the leg
-            // from i to i + 1 and the leg from i + 1 to i + 2 at the same t.
+            // With SEGMENTS_PER_CURVE 6 each group adds 12 points: 6 along the leg from i to i + 1,
+            // then 6 along the leg from i + 1 to i + 2.
             for (int i = 0; i < ControlPoints.Count; i += 3)
             {
                 // A group missing its third point is dropped; with 5 points, the group at index 3
@@ -80,6 +80,10 @@ public class BezierPath
                     // to 5/6 and the end of a group is not sampled here.
                     float t = j / (float) SEGMENTS_PER_CURVE;
                     mReturn.Add(LerpOperation(ControlPoints[i], ControlPoints[i + 1], t));
+                }
+                for (int j = 0; j < SEGMENTS_PER_CURVE; j++)
+                {
+                    float t = j / (float) SEGMENTS_PER_CURVE;
                     mReturn.Add(LerpOperation(ControlPoints[i + 1], ControlPoints[i + 2], t));
                 }
             }
@@ -101,12 +105,13 @@ public class BezierPath
             }
             // fill the final point -> the one we skipped before because of i +3 and also add the last one
             int index = 0;
-            // Start of the last group of three; with 9 points it is (8 / 3) * 3 = 6.
+            // Start of the last whole group of three, the last one sampled above; with 9 or 10 points
+            // it is 6.
             if (ControlPoints.Count >= 3)
-                index = ((ControlPoints.Count - 1) / 3) * 3;
-            // Runs one step further than the loops above, so t reaches 6 / 6 = 1 and the path ends
-            // exactly on that group's last point.
-            for (int i = 0; i < SEGMENTS_PER_CURVE + 1; i++)
+                index = ((ControlPoints.Count - 3) / 3) * 3;
+            // Only the step the loops above stop short of, t = 6 / 6 = 1, so the path ends exactly on
+            // that group's last point.
+            for (int i = SEGMENTS_PER_CURVE; i < SEGMENTS_PER_CURVE + 1; i++)
             {
                 float t = i / (float) SEGMENTS_PER_CURVE;
                 mReturn.Add(BezierOperation(ControlPoints[index], ControlPoints[index + 1], ControlPoints[index + 2], t));

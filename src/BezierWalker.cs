@@ -39,6 +39,7 @@ public class BezierWalker : MonoBehaviour
 	private void Start () 
     {
         m_lastStartPoint = gameObject.transform.position;
+        m_lastStartRotation = gameObject.transform.rotation;
 	}
     
     private void FixedUpdate()
@@ -81,6 +82,8 @@ public class BezierWalker : MonoBehaviour
             {
                 if (m_currentNode > m_list.Count - 1)
                 {
+                    // Stays on the last point, so running again does not read past the list.
+                    m_currentNode = m_list.Count - 1;
                     m_running = false;
                     return;
                 }

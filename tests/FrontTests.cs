@@ -44,7 +44,8 @@ namespace Tests
 			}
 		}
 
-		// Job 20: the walker follows the scene's Bezier path to its end and stops.
+		// Job 20: the walker follows the scene's Bezier path, left to right without turning back, to
+		// its end (within the last frame's step of 8) and stops.
 		[Fact]
 		public void WalkerFollowsTheBezierPath()
 		{
@@ -52,9 +53,14 @@ namespace Tests
 			BezierWalker walker = Play.Get<BezierWalker>("BezierWalker");
 			Play.Do("wait 0.5");
 			Assert.True(walker.transform.position.y > 300, "on the first arc: " + walker.transform.position);
-			Play.Do("wait 5");
+			for (int i = 0; i < 50; i++)
+			{
+				float x = walker.transform.position.x;
+				Play.Do("wait 0.1");
+				Assert.True(walker.transform.position.x >= x, "turned back at " + walker.transform.position);
+			}
 			Assert.False(walker.m_running);
-			Near(new Vector3(240, 200, 0), walker.transform.position, 3f);
+			Near(new Vector3(240, 200, 0), walker.transform.position, 8f);
 		}
 
 		// The controller's points in each mode, in world space, asked for twice (the walker asks every step).
@@ -76,20 +82,25 @@ namespace Tests
 				for (int i = 0; i < local.Count; i++) Near(local[i] + offset, points[i]);
 			}
 
+			// Lerp: along the first leg of a group, then along the second.
 			controller.m_mode = BezierInterpolationMode.Lerp;
 			List<Vector3> lerp = controller.GetPoints(2);
 			Assert.Equal(8, lerp.Count);
 			Near(local[0] + offset, lerp[0]);
-			Near(local[1] + offset, lerp[1]);
-			Near((local[0] + local[1]) * 0.5f + offset, lerp[2]);
+			Near((local[0] + local[1]) * 0.5f + offset, lerp[1]);
+			Near(local[1] + offset, lerp[2]);
 			Near((local[1] + local[2]) * 0.5f + offset, lerp[3]);
 
+			// Bezier: each curve once, then the end of the last; a point past the last whole group is left out.
 			controller.m_mode = BezierInterpolationMode.Bezier;
 			List<Vector3> bezier = controller.GetPoints(2);
+			Assert.Equal(5, bezier.Count);
 			Near(local[0] + offset, bezier[0]);
 			Near(local[0] * 0.25f + local[1] * 0.5f + local[2] * 0.25f + offset, bezier[1]);
 			Near(local[3] + offset, bezier[2]);
-			Near(local[5] + offset, bezier[bezier.Count - 1]);
+			Near(local[5] + offset, bezier[4]);
+			controller.controlPoints.Add(new Vector3(300, 300, 0));
+			Assert.Equal(bezier, controller.GetPoints(2));
 		}
 
 		// Job 21: the samples tween back and forth; the info label is drawn and its button opens the link.
