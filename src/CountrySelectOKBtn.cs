@@ -46,7 +46,7 @@ public class CountrySelectOKBtn : MonoBehaviour
 			if(Physics.Raycast (ray,out hit))
 			{
 				CountrySelectOKBtn temp = hit.collider.GetComponent<CountrySelectOKBtn>();
-				if(temp==CSO)
+				if(temp && temp==CSO)
 				{
 					FadeInOut.FadeIn( new Color(0,0,0,1), m_fadeTime, true );
 					Touched ();

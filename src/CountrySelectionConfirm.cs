@@ -18,7 +18,7 @@ public class CountrySelectionConfirm : MonoBehaviour {
 	void Update () {
 		if (Input.GetMouseButtonDown (0) ) {
 
-			CSO = null;//init
+			CSC = null;//init
 			Ray ray = Camera.main.ScreenPointToRay (Input.mousePosition);
 			RaycastHit hit;
 			if(Physics.Raycast(ray, out hit))
@@ -36,7 +36,7 @@ public class CountrySelectionConfirm : MonoBehaviour {
 			if(Physics.Raycast(ray, out hit))
 			{
 				GameObject obj = hit.collider.gameObject;
-				if(obj.name == CSC.gameObject.name){
+				if(CSC && obj.name == CSC.gameObject.name){
 					Debug.Log (obj.name);
 					Touched();
 				}else{

@@ -49,7 +49,7 @@ public class CountrySelectionNoBtn : MonoBehaviour
 			if(Physics.Raycast (ray,out hit))
 			{
 				CountrySelectionNoBtn temp = hit.collider.GetComponent<CountrySelectionNoBtn>();
-				if(temp==CSO)
+				if(temp && temp==CSO)
 				{
 					NTouched();
 				}

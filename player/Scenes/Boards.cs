@@ -154,11 +154,11 @@ namespace Player
 			exSprite on;
 			CountrySelectOKBtn ok = BoardButton<CountrySelectOKBtn>("CountrySelectOKBtn", 0, -75, -6, join, out on);
 			ok.CSL = logic; ok.ON = on; ok.pressSound = press;
-			// Yes before no: the no button counts a release on the yes button as its own when it looks first.
-			CountrySelectionConfirm yes = BoardButton<CountrySelectionConfirm>("CountrySelectionConfirm", -120, -75, -6, join, out on);
-			yes.CSL = logic; yes.CSC = yes; yes.ON = on; yes.pressSound = press;
+			// The engine sets no order between the two buttons; here no looks at each release first.
 			CountrySelectionNoBtn no = BoardButton<CountrySelectionNoBtn>("CountrySelectionNoBtn", 120, -75, -6, join, out on);
 			no.CSL = logic; no.ON = on; no.pressSound = press;
+			CountrySelectionConfirm yes = BoardButton<CountrySelectionConfirm>("CountrySelectionConfirm", -120, -75, -6, join, out on);
+			yes.CSL = logic; yes.ON = on; yes.pressSound = press;
 			yes.oppo = no; no.oppo = yes;
 			yes.gameObject.SetActive(false);
 			no.gameObject.SetActive(false);
