@@ -119,8 +119,8 @@ namespace Tests
 				Rows().Select(r => r.Main.spriteName));
 		}
 
-		// Job 14: 155 rows; a long name shows on two lines; cancel; drag to scroll, pick, confirm: the
-		// country is saved, sent to the gateway and the Cube War intro loads.
+		// Job 14: 155 rows, each with a two-letter code; a long name shows on two lines; cancel; drag to
+		// scroll, pick, confirm: the country is saved, sent to the gateway and the Cube War intro loads.
 		[Fact]
 		public void CountrySelection_ListScrollPickCancelConfirm()
 		{
@@ -130,6 +130,7 @@ namespace Tests
 			CountrySelectionBoard board = Play.Get<CountrySelectionBoard>("CountrySelectionBoard");
 			Play.Do("wait 2", "tap CountrySelectOKBtn", "wait 2");
 			Assert.Equal(155, logic.Contents.Count);
+			Assert.All(logic.CountryCode, c => Assert.Matches("^[A-Z]{2}$", c.Code));
 			Assert.False(Play.Shown("JoinContent"));
 
 			Play.Do("tap 4_Antigua;and Barbuda", "wait 0.1");
