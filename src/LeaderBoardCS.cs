@@ -26,7 +26,7 @@ public class LeaderBoardCS : MonoBehaviour {
 		"<Mode>" + Mode +"</Mode>" +
 		"<Score>" + Score + "</Score>" +
 		"<Blocks>" + GlobalConfigObject.GetCubesGot() + "</Blocks>" +
-		"<Mode>" + GlobalConfigObject.GameTimesString() + "</Mode>" +
+		"<Games>" + GlobalConfigObject.GameTimesString() + "</Games>" +
 		"<Item>" + GlobalConfigObject.GetUsedSpecialCubeTimes() + "</Item>" +
 		"<SK>" + GlobalConfigObject.GetNextKey() + "</SK>" +
 		"</Player></Root>";
@@ -144,7 +144,7 @@ public class LeaderBoardCS : MonoBehaviour {
 		"<Root><Player><Command>GetRank</Command>"+		
 		"<Mode>Friend</Mode>"+
 		"<ID>" + ID + "</ID>"+
-		"<Count>" + 3 + "</Count>"+
+		"<Count>" + Count + "</Count>"+
 		"<SK>" + GlobalConfigObject.GetNextKey() + "</SK>" +
 		"</Player></Root>";
 		Debug.Log(InputString);

@@ -631,11 +631,11 @@ public class LeaderBoardLogic : MonoBehaviour
 			}
 			else if(CorrectArray == 3)
 			{
-				CorrectArray = 3;
+				CorrectArray = 2;
 			}
 			else if(CorrectArray == 4)
 			{
-				CorrectArray = 3;
+				CorrectArray = 2;
 			}
 		}
 		else if(seperateString.Length-1 == 4)

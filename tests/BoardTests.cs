@@ -196,6 +196,24 @@ namespace Tests
 			Assert.All(rows, r => Assert.Equal(r.rank_ex.text == rank.ToString(), r.Main.spriteName.EndsWith("_on")));
 		}
 
+		// A second page of five whose window is not centred on the player: its last three rows are shown.
+		[Theory]
+		[InlineData(3)]
+		[InlineData(4)]
+		public void FriendWindow_PlayerNearTheEndOfAPageOfFive(int index)
+		{
+			using var gw = Play.Gateway();
+			FriendBoard(gw, 5, 750);
+			LeaderBoardLogic board = Play.Get<LeaderBoardLogic>("Main Camera");
+			string page = "<Root><Player><Rank>" + (index + 3) + "</Rank>" + string.Concat(Enumerable.Range(0, 5).Select(i =>
+				"<Data><No>" + (i + 3) + "</No><Username>facebook:" + (i == index ? "100" : "20" + (i + 1)) + "</Username><Score>" + (900 - 100 * i) + "</Score></Data>")) + "</Player></Root>";
+			board.CurNodeString = page;
+			board.CurNode = new XMLParser().Parse(page).GetNode("Root>0>Player>0");
+			board.ListSecondPart();
+			Assert.Equal("5 6 7", string.Join(" ", board.RankObjs.Skip(3).Select(r => r.GetComponent<LeaderBoardContents>().rank_ex.text)));
+			Assert.Equal("Ann", board.RankObjs[index + 1].GetComponent<LeaderBoardContents>().name_ex.text);
+		}
+
 		// The player's country row is highlighted (gold in the top three) and scrolled into the six-row
 		// view, which stops at the first and the last row; six rows or fewer do not scroll.
 		[Theory]

@@ -139,17 +139,16 @@ namespace GameServer
 			{
 			case "UpdateRecord":
 			{
-				List<XElement> modes = p.Elements("Mode").ToList();
+				string mode = (string)p.Element("Mode");
 				long score;
-				if (modes.Count == 0 || !long.TryParse((string)p.Element("Score"), out score))
+				if (mode == null || !long.TryParse((string)p.Element("Score"), out score))
 					return Tag("Error", "Mode and Score needed");
-				string mode = modes[0].Value;
 				account = Make(id);
 				long best;
 				if (!account.Best.TryGetValue(mode, out best) || score > best)
 					account.Best[mode] = score;
-				// The game sends its play statistics with the record: games per mode as a second Mode.
-				if (modes.Count > 1) account.Games = modes[1].Value;
+				// The game sends its play statistics with the record: games per mode, blocks, items.
+				if (p.Element("Games") != null) account.Games = (string)p.Element("Games");
 				if (p.Element("Blocks") != null) account.Blocks = (string)p.Element("Blocks");
 				if (p.Element("Item") != null) account.Item = (string)p.Element("Item");
 				string error = "";
