@@ -546,11 +546,11 @@ public class BasicGameLogic : MonoBehaviour
 					qubeColorIdx = DIAMOND_QUBE_IDX;
 					break;
 				case 2:
-					qube = Instantiate( BlackholeQubePerfab, spawn_position, DiamondQubePerfab.transform.rotation ) as GameObject;
+					qube = Instantiate( BlackholeQubePerfab, spawn_position, BlackholeQubePerfab.transform.rotation ) as GameObject;
 					qubeColorIdx = BLACKHOLE_QUBE_IDX;
 					break;
 				case 3:
-					qube = Instantiate( PowerQubePerfab, spawn_position, DiamondQubePerfab.transform.rotation ) as GameObject;
+					qube = Instantiate( PowerQubePerfab, spawn_position, PowerQubePerfab.transform.rotation ) as GameObject;
 					qubeColorIdx = POWER_QUBE_IDX;
 					break;
 				case 4:

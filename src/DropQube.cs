@@ -64,11 +64,11 @@ public class DropQube : MonoBehaviour
 					//	get next stop ypos
 					while((QubeObject)BasicGameLogic.GetQubeByIndex(x_idx, check_idx+1) == null)
 					{
-						//	stop at the top row
-						if(check_idx >= NUM_OF_ROW)
+						//	stop at the bottom row
+						if(check_idx >= NUM_OF_ROW - 1)
 						{
 							check_idx = 13; // max
-							qube.m_qubeTableInfo.y_target = topCubeY;
+							qube.m_qubeTableInfo.y_target = buttomCubeY;
 							break;
 						}
 						
@@ -94,6 +94,7 @@ public class DropQube : MonoBehaviour
 						// lowered target on later frames.
 						BasicGameLogic.SetQubeTableByIdx(null, x_idx, y_idx);
 						BasicGameLogic.SetQubeTableByIdx(qube, x_idx, check_idx);
+						qube.m_qubeTableInfo.y_idx = check_idx;
 					}
 				}
 				else // <= -270

@@ -331,9 +331,10 @@ public class LaunchingQube : MonoBehaviour {
         if (currentNode.m_qube == carriedQube)
         {
             currentNode.m_qube = null;
+            m_carriedQubeNodeRoot = currentNode.m_nextNode;
             currentNode.m_nextNode = null;
-            m_carriedQubeNodeRoot = null;
-            m_carriedQubeNodeCurrent = null;
+            if (m_carriedQubeNodeRoot == null)
+                m_carriedQubeNodeCurrent = null;
             return;
         }
 
@@ -354,7 +355,7 @@ public class LaunchingQube : MonoBehaviour {
                 }
                 else
                 {
-                    temp.m_nextNode = null;
+                    currentNode.m_nextNode = null;
                 }
                 break;
             }
@@ -364,7 +365,8 @@ public class LaunchingQube : MonoBehaviour {
 
         }
 
-        m_carriedQubeNodeCurrent = currentNode;
+        if (currentNode.m_nextNode == null)
+            m_carriedQubeNodeCurrent = currentNode;
 
     }
 

@@ -41,9 +41,9 @@ public class ObjectSway : MonoBehaviour
         }
         else
         {
-            // With the same defaults, at m_Time 0.15 the factor is 1.5 - 0.5 * (0.05 / 0.2) =
-            // 1.375.
-            m_curScale = m_origScale * (1.5f - m_swaySize * ((m_Time - m_halfSwayTime) / m_swayTime));
+            // With the same defaults, at m_Time 0.15 the factor is 1.5 - 0.5 * (0.05 / 0.1) =
+            // 1.25, back to 1 at 0.2.
+            m_curScale = m_origScale * (1.0f + m_swaySize - m_swaySize * ((m_Time - m_halfSwayTime) / m_halfSwayTime));
         }
 
         transform.localScale = m_curScale;

@@ -217,12 +217,12 @@ public class QubeObject : MonoBehaviour
         case QubeStatus.CARRIED:
             break;
 
-        // The cooldown only counts down while the block is not dropping. At zero, the saved
-        // material returns and the block can be tapped again.
+        // The cooldown only counts down, and the block is only held on its row, while it is not
+        // dropping. At zero, the saved material returns and the block can be tapped again.
         case QubeStatus.COOLDOWN:
-            FixPosition();
             if (!dqComponent.IsEnabled())
             {
+                FixPosition();
                 m_fCDTimeLeft -= Time.deltaTime;
                 if (m_fCDTimeLeft <= 0)
                 {

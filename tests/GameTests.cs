@@ -43,6 +43,8 @@ namespace Tests
 		}
 
 		// Plays: taps a group every `gap` seconds until the time is up, the game ends or `until` holds.
+		// Each block in the grid keeps its own cell, falling blocks too (a block knowing another
+		// cell would empty that one when it goes).
 		static void Bot(float seconds, Func<bool> until = null, float gap = 0.3f)
 		{
 			for (float t = 0; t < seconds && !BasicGameLogic.IsGameOver() && !(until?.Invoke() ?? false); t += gap)
@@ -50,6 +52,7 @@ namespace Tests
 				QubeObject q = Group();
 				if (q) Tap(q);
 				Wait(gap);
+				Assert.All(Board(), b => Assert.Equal(b, Cell(b.m_qubeTableInfo.x_idx, b.m_qubeTableInfo.y_idx)));
 			}
 		}
 
@@ -353,6 +356,67 @@ namespace Tests
 			Until(() => !tapped, 4);
 			Assert.All(cargo, q => Assert.False(q));
 			Assert.True(BasicGameLogic.GetCurScore() >= 10 * (collected + 1 + cargo.Length));
+		}
+
+		// A block in cooldown (as a launch leaves the blocks above its cargo) falls into the gap a
+		// block under it leaves, a few units a frame, not at once.
+		[Fact]
+		public void ACooldownBlockFallsIntoAGapAtTheDropSpeed()
+		{
+			Play.Start("3");
+			Countdown();
+			Wait(10);
+			QubeObject below = Board().First(q => Idle(q) && Idle(Cell(q.m_qubeTableInfo.x_idx, q.m_qubeTableInfo.y_idx - 1)));
+			QubeObject cooled = Cell(below.m_qubeTableInfo.x_idx, below.m_qubeTableInfo.y_idx - 1);
+			BasicGameLogic.SetCoolDownBeforeLaunching(below, cooled.m_qubeTableInfo.x_idx, cooled.m_qubeTableInfo.y_idx);
+			float y = cooled.transform.position.y, step = 0;
+			below.Score();
+			for (int i = 0; i < 50 && cooled.GetStatus() == Status.COOLDOWN && cooled.transform.position.y > y - 60; i++)
+			{
+				float before = cooled.transform.position.y;
+				Wait(0.02f);
+				step = Math.Max(step, before - cooled.transform.position.y);
+			}
+			Assert.Equal(y - 60, cooled.transform.position.y, 1);
+			Assert.InRange(step, 1, 20);
+		}
+
+		// A launcher's cargo list: a block that scores leaves it, wherever it stands, and the others stay
+		// in order, new ones joining at the end.
+		[Fact]
+		public void CargoListLosesOnlyTheBlockThatLeaves()
+		{
+			Play.Start("3");
+			Countdown();
+			Wait(3);
+			QubeObject[] b = Board().Take(5).ToArray();
+			Func<LaunchingQube, QubeObject[]> cargo = l =>
+			{
+				var list = new System.Collections.Generic.List<QubeObject>();
+				for (var node = l.m_carriedQubeNodeRoot; node != null; node = node.m_nextNode) list.Add(node.m_qube);
+				return list.ToArray();
+			};
+			Func<QubeObject[], LaunchingQube> launcher = carried =>
+			{
+				LaunchingQube l = b[0].GetComponent<LaunchingQube>();
+				l.ClearCarriedQubeNodeList();
+				foreach (QubeObject q in carried) l.InsertCarrideQube(q);
+				return l;
+			};
+
+			LaunchingQube first = launcher(new[] { b[1], b[2], b[3] });
+			first.RemoveCarriedQube(b[1]);
+			first.InsertCarrideQube(b[4]);
+			Assert.Equal(new[] { b[2], b[3], b[4] }, cargo(first));
+
+			LaunchingQube last = launcher(new[] { b[1], b[2], b[3] });
+			last.RemoveCarriedQube(b[3]);
+			Assert.Equal(new[] { b[1], b[2] }, cargo(last));
+
+			LaunchingQube middle = launcher(new[] { b[1], b[2], b[3] });
+			middle.RemoveCarriedQube(b[2]);
+			middle.InsertCarrideQube(b[4]);
+			Assert.Equal(new[] { b[1], b[3], b[4] }, cargo(middle));
 		}
 
 		// Infinity: collecting fills the energy bar; when full, rocket high runs for 10 s, then every
