@@ -17,7 +17,7 @@ public class FadeInOut : MonoBehaviour
 	static bool m_forceUpdate;
 	static float m_fadeTime = 1.0f;
 					
-	float m_Time;
+	static float m_Time;
 	
 	void Awake()
 	{
@@ -106,6 +106,7 @@ public class FadeInOut : MonoBehaviour
 	{
 		m_bEnable = true;
 		m_forceUpdate = forceUpdate;
+		m_Time = 0;
 		//enable the picture
 		m_fadePlanGUITex.enabled = true;
 		
@@ -121,6 +122,7 @@ public class FadeInOut : MonoBehaviour
 	{
 		m_bEnable = true;
 		m_forceUpdate = forceUpdate;
+		m_Time = 0;
 		//enable the picture
 		m_fadePlanGUITex.enabled = true;
 		

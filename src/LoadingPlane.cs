@@ -89,12 +89,15 @@ public class LoadingPlane : MonoBehaviour {
 		m_fadeOP = FadeOp.FADEIN;
 		LoadingText.enabled = true;
 		Plane.enabled = true;
+		m_bEnable = true;
+		m_forceUpdate = forceUpdate;
 		m_fadeTime = fadeTime;
 	}
 	public void FadeOut(float fadeTime, bool forceUpdate = false)
 	{
 		m_fadeOP = FadeOp.FADEOUT;
 		m_bEnable= true;
+		m_forceUpdate = forceUpdate;
 		m_fadeTime = fadeTime;
 	}
 }

@@ -96,6 +96,7 @@ public class PrivateDataCS : MonoBehaviour {
         if (!string.IsNullOrEmpty(www.error))
         {
             Debug.Log(www.error);
+            yield break;
         }
         Debug.Log(www.text);
         ktServer.DLString = www.text;
