@@ -32,7 +32,7 @@ public class BuyCubeBackBtn : MonoBehaviour {
 				return;
 			}
 			if(m_bTouched){
-				m_fTime += Time.fixedDeltaTime;
+				m_fTime += Time.deltaTime;
 				
 				if (m_fTime > m_backDelayTime) {
 					Application.LoadLevel(1);

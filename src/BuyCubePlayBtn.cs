@@ -29,7 +29,7 @@ public class BuyCubePlayBtn : MonoBehaviour {
 				return;
 			}
 			if(m_bTouched){
-				m_fTime += Time.fixedDeltaTime;
+				m_fTime += Time.deltaTime;
 				
 				if (m_fTime > m_playDelayTime) {
 					// save num cubes

@@ -47,7 +47,7 @@ public class CubeWarModeBtn : MonoBehaviour
 				
 			if(m_bTouched)
 			{
-				m_fTime += Time.fixedDeltaTime;
+				m_fTime += Time.deltaTime;
 				
 				if(m_fTime > m_cubeWarDelayTime)
 				{

@@ -32,7 +32,7 @@ public class InfinityModeBtn : MonoBehaviour {
 			}
 			if(m_bTouched)
 			{
-				m_fTime += Time.fixedDeltaTime;
+				m_fTime += Time.deltaTime;
 				if(m_fTime > m_infinityDelayTime) {
 					GlobalConfigObject.SetGameMode(GlobalConfigObject.GameMode.INFINITY);
 					Application.LoadLevel(3);

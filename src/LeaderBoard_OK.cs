@@ -43,9 +43,9 @@ public class LeaderBoard_OK : MonoBehaviour
 	{
 		if( m_bTouched )
 		{
-			// Adds the fixed timestep each rendered frame. With a 0.02 step and a delay of 1.0,
-			// the scene loads after about 50 frames whatever the real frame rate.
-			m_fTime += Time.fixedDeltaTime;
+			// Adds the frame's elapsed time, so the scene loads after the delay in seconds, as the
+			// fade of the same length ends.
+			m_fTime += Time.deltaTime;
 			if( m_fTime > m_loginFBDelayTime )
 			{
 				Application.LoadLevel( 1 );

@@ -43,7 +43,7 @@ public class LinkCubeBtn : MonoBehaviour
 			
 			if( m_bTouched ) {
 				//파티클링크 Wait 1 sec
-				m_fTime += Time.fixedDeltaTime;
+				m_fTime += Time.deltaTime;
 				if( m_fTime > m_linkDelayTime ) {
 					Application.LoadLevel( 6 );
 					m_fTime = 0f;

@@ -85,7 +85,7 @@ public class LoginFBBtn : MonoBehaviour
 		
 		if( m_bTouched )
 		{
-			m_fTime += Time.fixedDeltaTime;
+			m_fTime += Time.deltaTime;
 			if( m_fTime > m_loginFBDelayTime )
 			{
 				Application.LoadLevel( "LeaderBoard" );

@@ -42,7 +42,7 @@ public class LoginPlayBtn : MonoBehaviour
 		
 		if( m_bTouched )
 		{
-			m_fTime += Time.fixedDeltaTime;
+			m_fTime += Time.deltaTime;
 			if( m_fTime > m_loginPlayDelayTime )
 			{
 				if( GotoTestingScene.Length == 0 )

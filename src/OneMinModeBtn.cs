@@ -49,9 +49,9 @@ public class OneMinModeBtn : MonoBehaviour
 
             if (m_bTouched)
             {
-                // Time.fixedDeltaTime is added once per Update call, so the wait depends on how
-                // many frames are rendered.
-                m_fTime += Time.fixedDeltaTime;
+                // The frame's elapsed time is added once per Update call, so the wait lasts the delay
+                // in seconds at any frame rate.
+                m_fTime += Time.deltaTime;
 
                 if (m_fTime > m_oneMinDelayTime)
                 {

@@ -44,7 +44,7 @@ public class CubeWarIntro_OkBtn : MonoBehaviour
 		// by Touched is playing.
 		if(m_bTouched)
 		{
-			m_fTime += Time.fixedDeltaTime;
+			m_fTime += Time.deltaTime;
 			
 			if(m_fTime > m_loginFBDelayTime)
 			{
