@@ -59,7 +59,7 @@ namespace Tests
 			Play.Do("wait 3");
 		}
 
-		// Job 3: signed in to Facebook, the login screen makes the account facebook:<id> with the Facebook
+		// Signed in to Facebook, the login screen makes the account facebook:<id> with the Facebook
 		// name, adds the installed friends on the gateway, writes the friend score, gives 10000 cubes and
 		// opens the leaderboard.
 		[Fact]
@@ -80,7 +80,7 @@ namespace Tests
 			Assert.Contains("\"Nickname\":\"Ann\"", account.Data);
 		}
 
-		// Job 12: the score goes to the player's country; the countries are listed, the player's is
+		// The score goes to the player's country; the countries are listed, the player's is
 		// highlighted and scrolled to; OK goes to the menu, restart to the shop before the next game.
 		[Fact]
 		public void CubeWarBoard_ScoreByCountry_RankingHighlightedScrolledTo_OkAndRestart()
@@ -106,7 +106,7 @@ namespace Tests
 			Assert.Equal(2, Application.loadedLevel);
 		}
 
-		// Job 13: the One-minute board lists the top three friends, then the window around the player.
+		// The One-minute board lists the top three friends, then the window around the player.
 		[Fact]
 		public void OneMinuteBoard_TopThreeThenTheWindowAroundThePlayer()
 		{
@@ -119,7 +119,7 @@ namespace Tests
 				Rows().Select(r => r.Main.spriteName));
 		}
 
-		// Job 14: 155 rows, each with a two-letter code; a long name shows on two lines; cancel; drag to
+		// 155 rows, each with a two-letter code; a long name shows on two lines; cancel; drag to
 		// scroll, pick, confirm: the country is saved, sent to the gateway and the Cube War intro loads.
 		[Fact]
 		public void CountrySelection_ListScrollPickCancelConfirm()
@@ -152,7 +152,7 @@ namespace Tests
 			Assert.Equal("BZ", gw.Gateway.State.Accounts[GlobalConfigObject.GetSysAcc()].Country);
 		}
 
-		// Job 15: the intro shows last week's champion country and its score and this week's top three;
+		// The intro shows last week's champion country and its score and this week's top three;
 		// OK goes on to the shop once a country is chosen.
 		[Fact]
 		public void CubeWarIntro_LastWeeksChampionAndTopThree_OkToTheShop()

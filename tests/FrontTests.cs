@@ -16,7 +16,7 @@ namespace Tests
 			Assert.True(Vector3.Distance(expected, actual) <= tolerance, "expected " + expected + ", got " + actual);
 		}
 
-		// Job 4: each button sets its mode and loads its scene, once the menu's fade is over.
+		// Each button sets its mode and loads its scene, once the menu's fade is over.
 		[Theory]
 		[InlineData("MainMenu", "ShopBtn_Dummy")]
 		[InlineData("IAPMenu", "linkCubeBtn_Dummy")]
@@ -44,7 +44,7 @@ namespace Tests
 			}
 		}
 
-		// Job 20: the walker follows the scene's Bezier path, left to right without turning back, to
+		// The walker follows the scene's Bezier path, left to right without turning back, to
 		// its end (within the last frame's step of 8) and stops.
 		[Fact]
 		public void WalkerFollowsTheBezierPath()
@@ -103,7 +103,7 @@ namespace Tests
 			Assert.Equal(bezier, controller.GetPoints(2));
 		}
 
-		// Job 21: the samples tween back and forth; the info label is drawn and its button opens the link.
+		// The samples tween back and forth; the info label is drawn and its button opens the link.
 		[Fact]
 		public void ITweenSamplesPingPongAndInfoOpensTheLink()
 		{
@@ -129,7 +129,7 @@ namespace Tests
 			Assert.Equal("http://itween.pixelplacement.com", Application.lastOpenedURL);
 		}
 
-		// Job 22: the testing scene's button stores a daily pass that ends a day after it starts.
+		// The testing scene's button stores a daily pass that ends a day after it starts.
 		[Fact]
 		public void TestingSceneStoresAOneDayDailyPass()
 		{
@@ -141,7 +141,7 @@ namespace Tests
 			Assert.Equal(TimeSpan.FromDays(1), end - start);
 		}
 
-		// Job 23: the retry button ignores taps until enabled; then a tap reloads scene 0, even with time stopped.
+		// The retry button ignores taps until enabled; then a tap reloads scene 0, even with time stopped.
 		[Fact]
 		public void RetryButtonOnceEnabledReloadsTheStart()
 		{

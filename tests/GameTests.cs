@@ -1,5 +1,5 @@
-// Jobs 6 to 11 (scene 3, the game: Infinity, One-minute and Cube War games, pause menu, special
-// blocks, score button) and the rules they rest on, played through the player's scenes and input:
+// The game (scene 3: Infinity, One-minute and Cube War games, pause menu, special blocks, score
+// button) and the rules they rest on, played through the player's scenes and input:
 // the tests pick blocks to tap by looking at the board, as a player does.
 using System;
 using System.Linq;
@@ -99,7 +99,6 @@ namespace Tests
 			Assert.True(condition());
 		}
 
-		// Job 6 and issue 6.
 		[Fact]
 		public void InfinityGameCollectsAGroupLaunchesItsBlockAndEndsWhenAColumnIsFull()
 		{
@@ -141,7 +140,7 @@ namespace Tests
 			Assert.Equal(new Vector3(0, 60, 100), Play.Find("restartBtn_Dummy").transform.position);
 		}
 
-		// Job 7 (and the combo bonus rule: 25 points a combo, counted in at time-out).
+		// The combo bonus rule: 25 points a combo, counted in at time-out.
 		[Fact]
 		public void OneMinuteGameTimesOutGreysTheBoardAndCountsTheComboBonus()
 		{
@@ -193,7 +192,7 @@ namespace Tests
 			return 0;
 		}
 
-		// Job 8 (blocks fall faster as blocks are collected; speed-up forced in the last 20 s).
+		// Blocks fall faster as blocks are collected; speed-up is forced in the last 20 s.
 		[Fact]
 		public void CubeWarGameSpeedsUpWithCollectedBlocksAndInTheLastTwentySeconds()
 		{
@@ -216,7 +215,6 @@ namespace Tests
 			Until(() => Play.Shown("scoreOff_ex2D"), 10);
 		}
 
-		// Job 9.
 		[Fact]
 		public void PauseMenuResumesQuitsWithDoubledCubesAndRestarts()
 		{
@@ -254,7 +252,7 @@ namespace Tests
 			Assert.False(BasicGameLogic.IsGameReady());
 		}
 
-		// Job 10: each special block, bought in the shop, comes with the 100th block of a One-minute game.
+		// Each special block, bought in the shop, comes with the 100th block of a One-minute game.
 		[Theory]
 		[InlineData("launchCubeBtn_Dummy")]
 		[InlineData("triggerCubeBtn_Dummy")]
@@ -312,7 +310,6 @@ namespace Tests
 			}
 		}
 
-		// Job 11.
 		[Fact]
 		public void ScoreButtonAfterGameOverKeepsTheCubesAndOpensTheLeaderBoard()
 		{

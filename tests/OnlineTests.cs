@@ -1,4 +1,4 @@
-// Tests of the online jobs (start-up, guest login, cloud save, Arcalet board, play statistics, friend
+// Tests of the online parts (start-up, guest login, cloud save, Arcalet board, play statistics, friend
 // sync) run from the player's scenes against the gateway server stand-in, and of the rules they rest on.
 using System;
 using System.Collections;
@@ -53,7 +53,7 @@ namespace Tests
 			return JsonDocument.Parse(gw.Gateway.State.Accounts[id].Data).RootElement.GetProperty(field).GetString();
 		}
 
-		// Job 1: the logo fades out and in, a new player gets an Arcalet account and the gateway's data, then the tutorial.
+		// The logo fades out and in, a new player gets an Arcalet account and the gateway's data, then the tutorial.
 		[Fact]
 		public void StartUp_NewPlayer_GetsAccountAndData_ThenTutorial()
 		{
@@ -78,7 +78,7 @@ namespace Tests
 			Assert.Equal(GameServer.Gateway.DefaultData, Server.DLString);
 		}
 
-		// Job 2: on the login screen, play logs in (the gateway's data is loaded) and opens the main menu.
+		// On the login screen, play logs in (the gateway's data is loaded) and opens the main menu.
 		[Fact]
 		public void GuestLogin_TapPlay_LoadsData_MainMenu()
 		{
@@ -91,7 +91,7 @@ namespace Tests
 			Assert.Equal(500, GlobalConfigObject.GetNumCubes());
 		}
 
-		// Job 17: login loads the saved data (then the main menu, as the tutorial is done); VIP adds 10000 cubes
+		// Login loads the saved data (then the main menu, as the tutorial is done); VIP adds 10000 cubes
 		// once a day and the change is saved to the gateway.
 		[Fact]
 		public void CloudSave_LoginLoadsData_VipCubesOnceADay_Saved()
@@ -113,7 +113,7 @@ namespace Tests
 			Assert.Equal(10300, GlobalConfigObject.GetNumCubes());
 		}
 
-		// Job 18: a score written to the Arcalet board is ranked among the others.
+		// A score written to the Arcalet board is ranked among the others.
 		[Fact]
 		public void ArcaletBoard_WriteLoad_GivesBestAndGlobalRank()
 		{
@@ -137,7 +137,7 @@ namespace Tests
 			Assert.Equal("2", board.GetGlobalRankStr());
 		}
 
-		// Job 19: a Cube War game with a bought special cube; the score button's board sends the games per mode,
+		// A Cube War game with a bought special cube; the score button's board sends the games per mode,
 		// special cubes used and blocks got with the record.
 		[Fact]
 		public void PlayStatistics_SentWithTheRecord()
@@ -164,7 +164,7 @@ namespace Tests
 			Assert.Equal(GlobalConfigObject.GetCubesGot(), stored.Blocks);
 		}
 
-		// Job 24: a Facebook account in a One-minute game sends its friends who have the game; the debug panel's
+		// A Facebook account in a One-minute game sends its friends who have the game; the debug panel's
 		// buttons show the reply, send again, log out of Facebook and delete the prefs.
 		[Fact]
 		public void FriendSync_OneMinuteGame_SendsFriends_DebugPanelWorks()

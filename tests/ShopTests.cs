@@ -1,4 +1,4 @@
-// Jobs 5 (cube shop, scene 2), 16 (store, scene 6) and 25 (thanks message), and the cube shop's rules:
+// The cube shop (scene 2), the store (scene 6) and the thanks message, and the cube shop's rules:
 // price check, give-back, daily pass.
 using System;
 using System.Text.Json;
