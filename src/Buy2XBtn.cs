@@ -26,14 +26,14 @@ public class Buy2XBtn : MonoBehaviour {
 	bool purchased = false;
 	
 	void Start () {
-		m_ktServerMgr = GameObject.Find("ktServerMgr_Dummy") as GameObject;
+		m_ktServerMgr = GameObject.Find("ktServerMgr_Dummy");
 		KTServer = m_ktServerMgr.GetComponent(typeof(KtServer)) as KtServer;
 		
 		
-		doubleCubeOn_ex2D = GameObject.Find("doubleCubeOn_ex2D") as GameObject;
+		doubleCubeOn_ex2D = GameObject.Find("doubleCubeOn_ex2D");
 		doubleCubeOn_ex2D.renderer.enabled = false;
 		
-		doubleCubeOff_ex2D = GameObject.Find("doubleCubeOff_ex2D") as GameObject;
+		doubleCubeOff_ex2D = GameObject.Find("doubleCubeOff_ex2D");
 		doubleCubeOff_ex2D.renderer.enabled = true;
 		
 		if ( GlobalConfigObject.GetSysLanguage() == "Japanese" ) {

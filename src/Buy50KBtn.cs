@@ -26,13 +26,13 @@ public class Buy50KBtn : MonoBehaviour {
 	void Awake()
 	{
 		
-		m_ktServerMgr = GameObject.Find("ktServerMgr_Dummy") as GameObject;
+		m_ktServerMgr = GameObject.Find("ktServerMgr_Dummy");
 		KTServer = m_ktServerMgr.GetComponent(typeof(KtServer)) as KtServer;
 		
-		fiftykCubeOn_ex2D = GameObject.Find("50kCubeOn_ex2D") as GameObject;
+		fiftykCubeOn_ex2D = GameObject.Find("50kCubeOn_ex2D");
 		fiftykCubeOn_ex2D.renderer.enabled = false;
 		Debug.Log("100K Off");
-		fiftykCubeOff_ex2D = GameObject.Find("50kCubeOff_ex2D") as GameObject;
+		fiftykCubeOff_ex2D = GameObject.Find("50kCubeOff_ex2D");
 		fiftykCubeOff_ex2D.renderer.enabled = true;
 		fiftykCubeOn_ex2D.renderer.enabled = false;
 		

@@ -26,13 +26,13 @@ public class BuyVIPBtn : MonoBehaviour {
 	bool purchased = false;
 	
 	void Start () {
-		m_ktServerMgr = GameObject.Find("ktServerMgr_Dummy") as GameObject;
+		m_ktServerMgr = GameObject.Find("ktServerMgr_Dummy");
 		KTServer = m_ktServerMgr.GetComponent(typeof(KtServer)) as KtServer;
 		
-		doubleCubeOn_ex2D = GameObject.Find("VIPOn_ex2D") as GameObject;
+		doubleCubeOn_ex2D = GameObject.Find("VIPOn_ex2D");
 		doubleCubeOn_ex2D.renderer.enabled = false;
 		
-		doubleCubeOff_ex2D = GameObject.Find("VIPOff_ex2D") as GameObject;
+		doubleCubeOff_ex2D = GameObject.Find("VIPOff_ex2D");
 		doubleCubeOff_ex2D.renderer.enabled = true;
 		
 		if ( GlobalConfigObject.GetSysLanguage() == "Japanese" ) {

@@ -62,7 +62,7 @@ public class DropQube : MonoBehaviour
 				if(qube.m_qubeTableInfo.y_target > buttomCubeY)
 				{
 					//	get next stop ypos
-					while((QubeObject)BasicGameLogic.GetQubeByIndex(x_idx, check_idx+1) == null)
+					while(BasicGameLogic.GetQubeByIndex(x_idx, check_idx+1) == null)
 					{
 						//	stop at the bottom row
 						if(check_idx >= NUM_OF_ROW - 1)

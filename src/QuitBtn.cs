@@ -64,7 +64,7 @@ public class QuitBtn : MonoBehaviour
 
                     }
 
-                    int numCubes = GlobalConfigObject.GetNumCubes() + (int)numTotalCubes;
+                    int numCubes = GlobalConfigObject.GetNumCubes() + numTotalCubes;
                     GlobalConfigObject.SetNumCubesToServer(numCubes);
                     // Zeroed right after saving, so the same cubes are not added again.
                     BasicGameLogic.SetGameCubes(0);

@@ -60,7 +60,7 @@ public class RestartBtn : MonoBehaviour
                         // For example, 15 earned cubes with double active add 30.
                         numTotalCubes = numTotalCubes * 2;
                     }
-                    int numCubes = GlobalConfigObject.GetNumCubes() + (int)numTotalCubes;
+                    int numCubes = GlobalConfigObject.GetNumCubes() + numTotalCubes;
                     // The total is stored with SetNumCubes here, whereas QuitBtn uses
                     // SetNumCubesToServer.
                     GlobalConfigObject.SetNumCubes(numCubes);

@@ -202,8 +202,8 @@ public class arcaletLogin : MonoBehaviour {
 			// m_bestRank becomes "2" from the first match and m_globalRank becomes "4" where the
 			// score matches. If the player is absent, m_bestRank stays "-" and m_globalRank
 			// becomes "6".
-			int bestRank = (int)result.Count + 1;
-			int globalRank = (int)result.Count + 1;
+			int bestRank = result.Count + 1;
+			int globalRank = result.Count + 1;
 
 			m_globalRank = globalRank.ToString();
 

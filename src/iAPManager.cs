@@ -40,7 +40,7 @@ public class iAPManager : MonoBehaviour {
 			Application.LoadLevel(0);
 		}
 		
-		m_ktServerMgr = GameObject.Find("ktServerMgr_Dummy") as GameObject;
+		m_ktServerMgr = GameObject.Find("ktServerMgr_Dummy");
 		KTServer = m_ktServerMgr.GetComponent(typeof(KtServer)) as KtServer;
 		
         doubleCubeBtn               	= GameObject.Find("4_doubleCubeBtn_Dummy");
