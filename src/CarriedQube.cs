@@ -67,7 +67,7 @@ public class CarriedQube : MonoBehaviour
 				if( upperQube.m_qubeStatus == QubeObject.QubeStatus.COOLDOWN )
 				{
 					// 高度相等
-					if( gameObject.transform.position.y + 30f >= upperQube.transform.position.y - 30f )
+					if( gameObject.transform.position.y + BasicGameLogic.HALF_QUBE_SIZE >= upperQube.transform.position.y - BasicGameLogic.HALF_QUBE_SIZE )
 					{
 						upperQube.m_qubeStatus = QubeObject.QubeStatus.CARRIED;
 						upperQube.GetComponent<CarriedQube>().SetLaunchingQube( m_launchingQubeObj );
@@ -76,7 +76,7 @@ public class CarriedQube : MonoBehaviour
 
 						// Snaps the block to sit exactly 60 units above this one so the carried
 						// stack stays aligned.
-						float toOffsetY = gameObject.transform.position.y + 60;
+						float toOffsetY = gameObject.transform.position.y + BasicGameLogic.QUBE_SIZE;
 						Vector3 oldPos  = upperQube.transform.position;
 						oldPos.y 		= toOffsetY;
 						upperQube.transform.position = oldPos;
@@ -86,7 +86,7 @@ public class CarriedQube : MonoBehaviour
 				    	 upperQube.m_qubeStatus == QubeObject.QubeStatus.IDLE )
 				{
 					// 高度相等
-					if( gameObject.transform.position.y + 30f >= upperQube.transform.position.y - 30f )
+					if( gameObject.transform.position.y + BasicGameLogic.HALF_QUBE_SIZE >= upperQube.transform.position.y - BasicGameLogic.HALF_QUBE_SIZE )
 					{
 						// With power left, the block is scored instead of carried and each score
 						// uses up power. At zero power it is picked up like a cooldown block and
@@ -115,7 +115,7 @@ public class CarriedQube : MonoBehaviour
 				else if( upperQube.m_qubeStatus == QubeObject.QubeStatus.LAUNCHING )
 				{
 					// 高度相等
-					if( gameObject.transform.position.y + 30f >= upperQube.transform.position.y - 30f )
+					if( gameObject.transform.position.y + BasicGameLogic.HALF_QUBE_SIZE >= upperQube.transform.position.y - BasicGameLogic.HALF_QUBE_SIZE )
 					{
 						if( fPower > 0 )
 						{

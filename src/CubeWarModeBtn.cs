@@ -55,7 +55,7 @@ public class CubeWarModeBtn : MonoBehaviour
 					
 					if (PlayerPrefs.HasKey("Country"))
 					{
-						Application.LoadLevel(11);
+						Application.LoadLevel(BasicGameLogic.CUBEMODE_SCENE);
 					}
 					else
 					{

@@ -72,7 +72,7 @@ public class DropQube : MonoBehaviour
 							break;
 						}
 						
-						qube.m_qubeTableInfo.y_target -= 60;
+						qube.m_qubeTableInfo.y_target -= BasicGameLogic.QUBE_SIZE;
 						check_idx ++;
 					}
 					

@@ -147,7 +147,7 @@ public class LaunchingQube : MonoBehaviour {
             {
                 if (nextUpQube.m_qubeStatus == QubeObject.QubeStatus.COOLDOWN)
                 {
-                    if ((transform.position.y + 30f) >= (nextUpQube.transform.position.y - 30f))
+                    if ((transform.position.y + BasicGameLogic.HALF_QUBE_SIZE) >= (nextUpQube.transform.position.y - BasicGameLogic.HALF_QUBE_SIZE))
                     {
                         nextUpQube.m_qubeStatus = QubeObject.QubeStatus.CARRIED;
 
@@ -167,7 +167,7 @@ public class LaunchingQube : MonoBehaviour {
                 else if (nextUpQube.m_qubeStatus == QubeObject.QubeStatus.DROP ||
                             nextUpQube.m_qubeStatus == QubeObject.QubeStatus.IDLE)
                 {
-                    if ((transform.position.y + 30f) >= (nextUpQube.transform.position.y - 30f))
+                    if ((transform.position.y + BasicGameLogic.HALF_QUBE_SIZE) >= (nextUpQube.transform.position.y - BasicGameLogic.HALF_QUBE_SIZE))
                     {
                         if (m_EnergyProps.m_launchSpeed > 0)
                         {
@@ -194,7 +194,7 @@ public class LaunchingQube : MonoBehaviour {
                 }
                 else if (nextUpQube.m_qubeStatus == QubeObject.QubeStatus.LAUNCHING)
                 {
-                    if ((transform.position.y + 30f) >= (nextUpQube.transform.position.y - 30f))
+                    if ((transform.position.y + BasicGameLogic.HALF_QUBE_SIZE) >= (nextUpQube.transform.position.y - BasicGameLogic.HALF_QUBE_SIZE))
                     {
                         if (m_EnergyProps.m_launchSpeed > 0)
                         {
@@ -463,7 +463,7 @@ public class LaunchingQube : MonoBehaviour {
 
         comboObj.SetBonusPoint(++nComboBonus);
 
-        launchObjY += 60f;
+        launchObjY += BasicGameLogic.QUBE_SIZE;
         Vector3 pos = comboObj.transform.position;
         pos.y = launchObjY;
         comboObj.transform.position = pos;
@@ -482,7 +482,7 @@ public class LaunchingQube : MonoBehaviour {
 
                 tempCarriedQubeNodeStruct.m_qube.SetBonusPoint(++nComboBonus);
 
-                launchObjY += 60f;
+                launchObjY += BasicGameLogic.QUBE_SIZE;
                 pos = tempCarriedQubeNodeStruct.m_qube.transform.position;
                 pos.y = launchObjY;
                 tempCarriedQubeNodeStruct.m_qube.transform.position = pos;
@@ -496,7 +496,7 @@ public class LaunchingQube : MonoBehaviour {
                         InsertCarrideQube(tempCarriedQubeNodeStruct.m_qube);
                         tempCarriedQubeNodeStruct.m_qube.SetBonusPoint(++nComboBonus);
 
-                        launchObjY += 60f;
+                        launchObjY += BasicGameLogic.QUBE_SIZE;
                         pos = tempCarriedQubeNodeStruct.m_qube.transform.position;
                         pos.y = launchObjY;
                         tempCarriedQubeNodeStruct.m_qube.transform.position = pos;
