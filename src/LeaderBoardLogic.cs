@@ -599,102 +599,102 @@ public class LeaderBoardLogic : MonoBehaviour
 		
 		// Ends as the index of the last entry whose rank equals MyRank. It stays 0 if no entry
 		// matches.
-		int CorrectArray = 0;
+		int windowStart = 0;
 		
 		for(int i = 0; i < seperateString.Length-1; ++i)
 		{
 			if(DatArray[i].Rank == MyRank.ToString())
 			{
-				CorrectArray = i;
+				windowStart = i;
 			}
 		}
-		KTServer.DLString += "myPos : " + CorrectArray.ToString();
+		KTServer.DLString += "myPos : " + windowStart.ToString();
 		
-		// Number of rows written, into RankObjs[3] to RankObjs[3+powerPow-1].
-		int powerPow = 3;
+		// Number of rows written, into RankObjs[3] to RankObjs[3+rowCount-1].
+		int rowCount = 3;
 		// Moves the window start for short pages. With 4 entries and the player at index 3, the
 		// start becomes 1 and entries 1 to 3 are shown. For any count not handled below, the
 		// window starts at the player's own entry.
 		if(seperateString.Length-1 == 5)
 		{
-			if(CorrectArray == 0)
+			if(windowStart == 0)
 			{
-				CorrectArray = 0;
+				windowStart = 0;
 			}
-			else if(CorrectArray == 1)
+			else if(windowStart == 1)
 			{
-				CorrectArray = 0;
+				windowStart = 0;
 			}
-			else if(CorrectArray == 2)
+			else if(windowStart == 2)
 			{
-				CorrectArray = 2;
+				windowStart = 2;
 			}
-			else if(CorrectArray == 3)
+			else if(windowStart == 3)
 			{
-				CorrectArray = 2;
+				windowStart = 2;
 			}
-			else if(CorrectArray == 4)
+			else if(windowStart == 4)
 			{
-				CorrectArray = 2;
+				windowStart = 2;
 			}
 		}
 		else if(seperateString.Length-1 == 4)
 		{
-			if(CorrectArray == 0)
+			if(windowStart == 0)
 			{
-				CorrectArray = 0;
+				windowStart = 0;
 			}
-			else if(CorrectArray == 1)
+			else if(windowStart == 1)
 			{
-				CorrectArray = 0;
+				windowStart = 0;
 			}
-			else if(CorrectArray == 2)
+			else if(windowStart == 2)
 			{
-				CorrectArray = 1;
+				windowStart = 1;
 			}
-			else if(CorrectArray == 3)
+			else if(windowStart == 3)
 			{
-				CorrectArray = 1;
+				windowStart = 1;
 			}
 		}
 		else if(seperateString.Length-1 == 3)
 		{
-			if(CorrectArray == 0)
+			if(windowStart == 0)
 			{
-				CorrectArray = 0;
+				windowStart = 0;
 			}
-			else if(CorrectArray == 1)
+			else if(windowStart == 1)
 			{
-				CorrectArray = 0;
+				windowStart = 0;
 			}
-			else if(CorrectArray == 2)
+			else if(windowStart == 2)
 			{
-				CorrectArray = 0;
+				windowStart = 0;
 			}
 		}
 		else if(seperateString.Length-1 == 2)
 		{
 			// With one or two entries, all of them are shown starting from 0.
-			CorrectArray = 0;
-			powerPow = 2;
+			windowStart = 0;
+			rowCount = 2;
 		}
 		else if(seperateString.Length-1 == 1)
 		{
-			CorrectArray = 0;
-			powerPow = 1;
+			windowStart = 0;
+			rowCount = 1;
 		}
 		
 		KTServer.DLString += "LengthCounter.Length : " + (seperateString.Length-1).ToString();
-		KTServer.DLString += ": " + CorrectArray.ToString();
-		KTServer.DLString += ": " + powerPow.ToString();
+		KTServer.DLString += ": " + windowStart.ToString();
+		KTServer.DLString += ": " + rowCount.ToString();
 		
-		for(int i = 0; i < powerPow; ++i)
+		for(int i = 0; i < rowCount; ++i)
 		{
-			RankObjs[i+3].name = "Rank : " + DatArray[i+CorrectArray].Rank;
+			RankObjs[i+3].name = "Rank : " + DatArray[i+windowStart].Rank;
 			
-			RankObjs[i+3].GetComponent<LeaderBoardContents>().SetData(DatArray[i+CorrectArray].Rank, DatArray[i+CorrectArray].Name, DatArray[i+CorrectArray].Score, DatArray[i+CorrectArray].Username);
+			RankObjs[i+3].GetComponent<LeaderBoardContents>().SetData(DatArray[i+windowStart].Rank, DatArray[i+windowStart].Name, DatArray[i+windowStart].Score, DatArray[i+windowStart].Username);
 			
-			if(DatArray[i+CorrectArray].Username == GlobalConfigObject.GetSysAcc())
+			if(DatArray[i+windowStart].Username == GlobalConfigObject.GetSysAcc())
 			{
 				RankObjs[i+3].GetComponent<LeaderBoardContents>().SetHighLight();
 			}

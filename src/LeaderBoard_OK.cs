@@ -15,17 +15,17 @@ public class LeaderBoard_OK : MonoBehaviour
 	/// <summary>
 	/// Static and found by name in Start, so every instance shares the same two sprite objects.
 	/// </summary>
-	static GameObject doubleCubeOn_ex2D = null;
-	static GameObject doubleCubeOff_ex2D = null;
+	static GameObject m_okOn = null;
+	static GameObject m_okOff = null;
 	public float m_loginFBDelayTime = 1.0f;
 	
 	// Use this for initialization
 	void Start () 
 	{
-		doubleCubeOn_ex2D = GameObject.Find("OK_btn_On");
-		doubleCubeOn_ex2D.renderer.enabled = false;
-		doubleCubeOff_ex2D = GameObject.Find("OK_btn_Off");
-		doubleCubeOff_ex2D.renderer.enabled = true;
+		m_okOn = GameObject.Find("OK_btn_On");
+		m_okOn.renderer.enabled = false;
+		m_okOff = GameObject.Find("OK_btn_Off");
+		m_okOff.renderer.enabled = true;
 		
 		m_invalidColor = new Color(0.5F, 0.5F, 0.5F, 0.5F);
 		m_validColor = new Color(1.0F, 1.0F, 1.0F, 1.0F);
@@ -76,8 +76,8 @@ public class LeaderBoard_OK : MonoBehaviour
 	{
 		m_bTouched = true;
 		FadeInOut.FadeIn(new Color(0, 0, 0, 0), m_loginFBDelayTime, false);
-		doubleCubeOn_ex2D.renderer.enabled = true;	
-		doubleCubeOff_ex2D.renderer.enabled = false;
+		m_okOn.renderer.enabled = true;	
+		m_okOff.renderer.enabled = false;
 		
 		// Disabling the collider stops a second click from restarting the fade.
 		this.collider.enabled = false;
@@ -98,7 +98,7 @@ public class LeaderBoard_OK : MonoBehaviour
 	/// </summary>
 	public void On()
 	{
-		doubleCubeOff_ex2D.GetComponent<exSprite>().color = m_invalidColor;
+		m_okOff.GetComponent<exSprite>().color = m_invalidColor;
 		this.collider.enabled = false;
 		if(DebugMode)
 		{
@@ -108,19 +108,19 @@ public class LeaderBoard_OK : MonoBehaviour
 	
 	public void Off()
 	{
-		doubleCubeOff_ex2D.GetComponent<exSprite>().color = m_validColor;
-		doubleCubeOn_ex2D.renderer.enabled = false;
-		doubleCubeOff_ex2D.renderer.enabled = true;
+		m_okOff.GetComponent<exSprite>().color = m_validColor;
+		m_okOn.renderer.enabled = false;
+		m_okOff.renderer.enabled = true;
 		this.collider.enabled = true;
 	}
 	
 	public void Vaild()
 	{
-		doubleCubeOff_ex2D.GetComponent<exSprite>().color = m_validColor;
+		m_okOff.GetComponent<exSprite>().color = m_validColor;
 	}
 	
 	public void Invaild()
 	{
-		doubleCubeOff_ex2D.GetComponent<exSprite>().color = m_invalidColor;
+		m_okOff.GetComponent<exSprite>().color = m_invalidColor;
 	}
 }

@@ -7,8 +7,8 @@ public class LinkCubeBtn : MonoBehaviour
 	public Camera uiCamera;
 	public AudioClip pressSFX;
 	
-	static GameObject m_cubeWarOff = null;
-	static GameObject m_cubeWarOn = null;
+	static GameObject m_linkCubeOff = null;
+	static GameObject m_linkCubeOn = null;
 	private float m_fTime = 0f;
 	public float m_linkDelayTime = 1.0f;
 	bool m_bEnable;
@@ -18,8 +18,8 @@ public class LinkCubeBtn : MonoBehaviour
 	// Use this for initialization
 	void Awake () 
 	{
-		m_cubeWarOff = GameObject.Find("linkCubeOff_ex2D");
-		m_cubeWarOn = GameObject.Find("linkCubeOn_ex2D");
+		m_linkCubeOff = GameObject.Find("linkCubeOff_ex2D");
+		m_linkCubeOn = GameObject.Find("linkCubeOn_ex2D");
 		m_bEnable = false;
 		m_bTouched = false;
 	}
@@ -61,8 +61,8 @@ public class LinkCubeBtn : MonoBehaviour
 						LinkCubeBtn i = hit.collider.GetComponent<LinkCubeBtn>();
 						if( i ) {
 							m_bTouched = true;
-							m_cubeWarOff.renderer.enabled = false;
-							m_cubeWarOn.renderer.enabled = true;
+							m_linkCubeOff.renderer.enabled = false;
+							m_linkCubeOn.renderer.enabled = true;
 							FadeInOut.FadeIn(new Color(0, 0, 0, 0), m_linkDelayTime, false);
 							
 							SoundSystem.PlaySFX(pressSFX);
@@ -76,15 +76,15 @@ public class LinkCubeBtn : MonoBehaviour
 	public void Enable()
 	{
 		this.gameObject.collider.enabled = true;
-		m_cubeWarOff.renderer.enabled = true;
-		m_cubeWarOn.renderer.enabled = false;
+		m_linkCubeOff.renderer.enabled = true;
+		m_linkCubeOn.renderer.enabled = false;
 		m_bEnable = true;
 	}
 	public void Disable()
 	{
 		this.gameObject.collider.enabled = false;
-		m_cubeWarOff.renderer.enabled = false;
-		m_cubeWarOn.renderer.enabled = false;
+		m_linkCubeOff.renderer.enabled = false;
+		m_linkCubeOn.renderer.enabled = false;
 		m_bEnable = false;
 	}
 }

@@ -38,13 +38,13 @@ public class LoadingPlane : MonoBehaviour {
 				m_Time += Time.deltaTime;
 			}
 			
-			float color = m_Time / m_fadeTime;
-			if (color >= 1.0f)
-				color = 1.0f;
+			float progress = m_Time / m_fadeTime;
+			if (progress >= 1.0f)
+				progress = 1.0f;
 			
 			if (m_fadeOP == FadeOp.FADEIN)
 			{
-				float alpha = color;
+				float alpha = progress;
 				if (alpha >= 1.0f)
 				{
 					alpha = 1.0f;
@@ -61,7 +61,7 @@ public class LoadingPlane : MonoBehaviour {
 
 			}else if (m_fadeOP == FadeOp.FADEOUT)
 			{
-				float alpha = 1.0f - color;
+				float alpha = 1.0f - progress;
 				
 				if (alpha <= 0.0f)
 				{
