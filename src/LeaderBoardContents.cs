@@ -51,7 +51,7 @@ public class LeaderBoardContents : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (Application.loadedLevel != 11 &&
+        if (Application.loadedLevel != BasicGameLogic.CUBEMODE_SCENE &&
             GlobalConfigObject.GetGameMode() != GlobalConfigObject.GameMode.ONEMIN)
         {
             m_PosY = startY - LBL.StandardY ;
@@ -96,7 +96,7 @@ public class LeaderBoardContents : MonoBehaviour
     }
 
     private KtServer KTServer;
-    public void SetGlobalData(string R, string N, string S,string spriteIndex)
+    public void SetGlobalData(string R, string N, string S,string spriteName)
     {
         m_Data.Rank = R;
         m_Data.Name = N;
@@ -125,7 +125,7 @@ public class LeaderBoardContents : MonoBehaviour
             name_ex.text = "United ";
             nameT_ex.text = "Arab Emirates";
         }
-        flag_ex.SetSprite(FlagAtlas, FlagAtlas.GetIndexByName(spriteIndex));
+        flag_ex.SetSprite(FlagAtlas, FlagAtlas.GetIndexByName(spriteName));
 
         score_ex.text = m_Data.Score;
 
