@@ -181,17 +181,11 @@ public class BasicGameLogic : MonoBehaviour
 
 	void Start()
 	{
-		float x_pos = 0;
-		float y_pos = 0;
-
-		x_pos = UP_LEFT_QUBE_X;
-		y_pos = UP_LEFT_QUBE_Y;
-		
-		g_xPos[0] = x_pos;
+		g_xPos[0] = UP_LEFT_QUBE_X;
 		for( int i = 1; i < NUM_OF_COL; ++i )
 			g_xPos[i] = g_xPos[i-1] + QUBE_SIZE;
 
-		g_yPos[0] = y_pos;
+		g_yPos[0] = UP_LEFT_QUBE_Y;
 		for( int i = 1; i < NUM_OF_ROW; ++i )
 			g_yPos[i] = g_yPos[i-1] - QUBE_SIZE;
 
@@ -601,8 +595,7 @@ public class BasicGameLogic : MonoBehaviour
 		if( x < 0 || x >= NUM_OF_COL || y < 0 || y >= NUM_OF_ROW )
 			return;
 
-		int heightest_y = g_yGap[x];
-		if( heightest_y < y )
+		if( g_yGap[x] < y )
 			g_yGap[x] = y;
 	}
 

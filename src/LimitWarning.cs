@@ -42,7 +42,7 @@ public class LimitWarning : MonoBehaviour
 			return;
 		}
 		
-		float tt = BasicGameLogic.GetHeightestIdleCubeRate();
+		float rate = BasicGameLogic.GetHeightestIdleCubeRate();
 		
 		if(BasicGameLogic.inRocketHigh == true)
 		{
@@ -55,14 +55,13 @@ public class LimitWarning : MonoBehaviour
 			
 			m_fTimeDuration += Time.deltaTime;
 			// A higher rate shortens the wait: a gap of 1 at a rate of 0.8 waits 1.25 seconds.
-			if(m_fTimeDuration > m_fFilckGap / tt)
+			if(m_fTimeDuration > m_fFilckGap / rate)
 			{
 				gameObject.renderer.material.color = rocketHighColor;
 				gameObject.renderer.enabled = true;
 				
 				// Twice the normal ramp speed, with the direction set by m_fAlphaSign.
-				float ff = m_fHintFlickRate * 2f * Time.deltaTime * tt * m_fAlphaSign;
-				m_fCurAlpha += ff;
+				m_fCurAlpha += m_fHintFlickRate * 2f * Time.deltaTime * rate * m_fAlphaSign;
 				
 				// Reverses at the 0.7 peak. Dropping below zero ends the flash and resets the
 				// timer.
@@ -89,7 +88,7 @@ public class LimitWarning : MonoBehaviour
 		}
 		
 		// Below a rate of 0.7 the warning is hidden and silent.
-		if(tt < 0.7f)
+		if(rate < 0.7f)
 		{
 			gameObject.renderer.enabled = false;
 			if(audio.isPlaying)
@@ -105,14 +104,13 @@ public class LimitWarning : MonoBehaviour
 				audio.Play();
 			}
 			m_fTimeDuration += Time.deltaTime;
-			if(m_fTimeDuration > m_fFilckGap / tt)
+			if(m_fTimeDuration > m_fFilckGap / rate)
 			{
 				gameObject.renderer.material.color = warningColor;
 				gameObject.renderer.enabled = true;
 				
 				// The same ramp as above at normal speed, with a peak of 0.5.
-				float ff = m_fHintFlickRate * Time.deltaTime * tt * m_fAlphaSign;
-				m_fCurAlpha += ff;
+				m_fCurAlpha += m_fHintFlickRate * Time.deltaTime * rate * m_fAlphaSign;
 				
 				if(m_fCurAlpha > 0.5f)
 				{
