@@ -49,8 +49,8 @@ public class BuyCubeBackBtn : MonoBehaviour {
 				Ray ray = uiCamera.ScreenPointToRay(Input.mousePosition);
 				RaycastHit hitInfo;
 				if (Physics.Raycast(ray, out hitInfo)) {
-					BuyCubeBackBtn powerCube = hitInfo.collider.GetComponent<BuyCubeBackBtn>();
-					if (powerCube) {
+					BuyCubeBackBtn backBtn = hitInfo.collider.GetComponent<BuyCubeBackBtn>();
+					if (backBtn) {
 						m_bTouched = true;
 
 						m_backOff.renderer.enabled = false;

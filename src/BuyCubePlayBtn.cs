@@ -49,8 +49,8 @@ public class BuyCubePlayBtn : MonoBehaviour {
 				Ray ray = uiCamera.ScreenPointToRay(Input.mousePosition);
 				RaycastHit hitInfo;
 				if (Physics.Raycast(ray, out hitInfo)) {
-					BuyCubePlayBtn powerCube = hitInfo.collider.GetComponent<BuyCubePlayBtn>();
-					if (powerCube) {
+					BuyCubePlayBtn playBtn = hitInfo.collider.GetComponent<BuyCubePlayBtn>();
+					if (playBtn) {
 						m_bTouched = true;
 
 						m_playOff.renderer.enabled = false;

@@ -82,9 +82,9 @@ public class BuyDupCubeBtn : MonoBehaviour {
 				Ray ray = uiCamera.ScreenPointToRay(Input.mousePosition);
 				RaycastHit hitInfo;
 				if (Physics.Raycast(ray, out hitInfo)) {
-					BuyDupCubeBtn expCube = hitInfo.collider.GetComponent<BuyDupCubeBtn>();
-					if (expCube) {
-						expCube.Touched();
+					BuyDupCubeBtn dupCube = hitInfo.collider.GetComponent<BuyDupCubeBtn>();
+					if (dupCube) {
+						dupCube.Touched();
 					}
 				}
 			}
