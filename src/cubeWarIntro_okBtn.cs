@@ -14,8 +14,8 @@ public class CubeWarIntro_OkBtn : MonoBehaviour
 	public AudioClip	pressSFX;
     public float	m_loginFBDelayTime = 1.0f;
     
-    static GameObject	doubleCubeOn_ex2D;
-    static GameObject	doubleCubeOff_ex2D;
+    static GameObject	m_okOn;
+    static GameObject	m_okOff;
 
     Color		m_invalidColor;
     Color		m_validColor;
@@ -28,10 +28,10 @@ public class CubeWarIntro_OkBtn : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-		doubleCubeOn_ex2D = GameObject.Find("OK_btn_On");
-		doubleCubeOn_ex2D.renderer.enabled = false;
-		doubleCubeOff_ex2D = GameObject.Find("OK_btn_Off");
-		doubleCubeOff_ex2D.renderer.enabled = true;
+		m_okOn = GameObject.Find("OK_btn_On");
+		m_okOn.renderer.enabled = false;
+		m_okOff = GameObject.Find("OK_btn_Off");
+		m_okOff.renderer.enabled = true;
 		
         m_invalidColor = new Color(0.5f, 0.5f, 0.5f, 0.5f);
         m_validColor = new Color(1.0f, 1.0f, 1.0f, 1.0f);
@@ -73,9 +73,9 @@ public class CubeWarIntro_OkBtn : MonoBehaviour
 			Ray ray = uiCamera.ScreenPointToRay(Input.mousePosition);
 			RaycastHit hit;
 			if (Physics.Raycast(ray, out hit)) {
-				CubeWarIntro_OkBtn tile = hit.collider.GetComponent<CubeWarIntro_OkBtn>();
-				if (tile) {
-					tile.Touched();
+				CubeWarIntro_OkBtn btn = hit.collider.GetComponent<CubeWarIntro_OkBtn>();
+				if (btn) {
+					btn.Touched();
 				}
 			}
 		}
@@ -85,8 +85,8 @@ public class CubeWarIntro_OkBtn : MonoBehaviour
 	{
 		m_bTouched = true;
 		FadeInOut.FadeIn(new Color(0f, 0f, 0f, 0f), m_loginFBDelayTime, false);
-		doubleCubeOn_ex2D.renderer.enabled = true;
-		doubleCubeOff_ex2D.renderer.enabled = false;
+		m_okOn.renderer.enabled = true;
+		m_okOff.renderer.enabled = false;
 		this.collider.enabled = false;
         SoundSystem.PlaySFX(pressSFX);
     }
@@ -106,7 +106,7 @@ public class CubeWarIntro_OkBtn : MonoBehaviour
 	/// </summary>
 	public void On()
 	{
-		doubleCubeOff_ex2D.GetComponent<exSprite>().color = m_invalidColor;
+		m_okOff.GetComponent<exSprite>().color = m_invalidColor;
 		this.collider.enabled = false;
 		if (DebugMode)
 		{
@@ -116,9 +116,9 @@ public class CubeWarIntro_OkBtn : MonoBehaviour
 	
 	public void Off()
 	{
-        doubleCubeOff_ex2D.GetComponent<exSprite>().color = m_validColor;
-		doubleCubeOn_ex2D.renderer.enabled = false;
-		doubleCubeOff_ex2D.renderer.enabled = true;
+        m_okOff.GetComponent<exSprite>().color = m_validColor;
+		m_okOn.renderer.enabled = false;
+		m_okOff.renderer.enabled = true;
 		this.collider.enabled = true;
 	}
 
@@ -127,11 +127,11 @@ public class CubeWarIntro_OkBtn : MonoBehaviour
     /// </summary>
     public void Vaild()
     {
-        doubleCubeOff_ex2D.GetComponent<exSprite>().color = m_validColor;
+        m_okOff.GetComponent<exSprite>().color = m_validColor;
     }
 
     public void Invaild()
     {
-        doubleCubeOff_ex2D.GetComponent<exSprite>().color = m_invalidColor;
+        m_okOff.GetComponent<exSprite>().color = m_invalidColor;
     }
 }
