@@ -34,8 +34,7 @@ public class PowerQubeObject : MonoBehaviour
     {
         // Spawns at the prefab's own position and rotation, not at this object, and returns the
         // instance so the caller can keep it.
-        GameObject rObj = Instantiate(m_powerModeScreenEffect, m_powerModeScreenEffect.transform.position, m_powerModeScreenEffect.transform.rotation) as GameObject;
-        return rObj;
+        return Instantiate(m_powerModeScreenEffect, m_powerModeScreenEffect.transform.position, m_powerModeScreenEffect.transform.rotation) as GameObject;
     }
 
     public void PauseSFX()

@@ -87,7 +87,6 @@ public class QuitBtn : MonoBehaviour
 
                     if (Physics.Raycast(mouseRay, out hitInfo))
                     {
-                        GameObject hitObj = hitInfo.collider.gameObject;
                         QuitBtn btn = hitInfo.collider.GetComponent<QuitBtn>();
 
                         if (btn)

@@ -32,7 +32,7 @@ public class XMLNode:Hashtable{
 			} else {
 				ret=N[Ns[i]];
 				if(ret is ArrayList) {
-					L=(XMLNodeList)(ret as ArrayList);
+					L=(XMLNodeList)ret;
 					flag=true;
 				} else {
 					return ret;
