@@ -95,7 +95,6 @@ public class CubeWarIntroLogic : MonoBehaviour {
 		// A response without "Score" text has no champion, so the panel is left as it is and only
 		// the top-three fetch starts.
 		if (curNodeString.Contains("Score")) {
-			string LWNo = CurNode.GetValue("Data" + ">0" + ">No" + ">0" + ">_text");
 			string LWCountry = CurNode.GetValue("Data" + ">0" + ">Country" + ">0" + ">_text");
 			string LWScore = CurNode.GetValue("Data" + ">0" + ">Score" + ">0" + ">_text");
 			string No = "0";
@@ -141,22 +140,21 @@ public class CubeWarIntroLogic : MonoBehaviour {
 			string Country = CurNode.GetValue("Data>" + idx.ToString() + ">Country" + ">0" + ">_text");
 			string Score = CurNode.GetValue("Data>" + idx.ToString() + ">Score" + ">0" + ">_text");
 
-			// Uses the same lookup and padding as the champion flag. Code here holds the flag
-			// sprite number, not the country code.
-			string Code = "0";
+			// Uses the same lookup and padding as the champion flag.
+			string FlagNo = "0";
 			for( int cIdx = 0; cIdx < CountryName.Count; cIdx++ ) {
 				if ( CountryCode[cIdx].Code == Country ) {
-					Code = (cIdx+1).ToString();
+					FlagNo = (cIdx+1).ToString();
 					Country = CountryCode[cIdx].Name;
 				}
 			}
-			if ( Code.Length == 1 ) {
-				Code = "00" + Code;
-			} else if ( Code.Length == 2 ) {
-				Code = "0" + Code;
+			if ( FlagNo.Length == 1 ) {
+				FlagNo = "00" + FlagNo;
+			} else if ( FlagNo.Length == 2 ) {
+				FlagNo = "0" + FlagNo;
 			}
 
-			TopThree[idx].SetGlobalData(No, Country, Score, Code);
+			TopThree[idx].SetGlobalData(No, Country, Score, FlagNo);
 		}
 		// The loading plane is hidden only after every row has been filled.
 		LoadP.FadeOut(1.0f, false);

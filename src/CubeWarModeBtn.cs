@@ -76,8 +76,8 @@ public class CubeWarModeBtn : MonoBehaviour
 					RaycastHit hit;
 					if (Physics.Raycast(ray, out hit))
 					{
-						CubeWarModeBtn tile = hit.collider.GetComponent<CubeWarModeBtn>();
-						if (tile)
+						CubeWarModeBtn btn = hit.collider.GetComponent<CubeWarModeBtn>();
+						if (btn)
 						{
 							m_bTouched = true;
 							

@@ -29,7 +29,7 @@ public class EnergyCollectting : MonoBehaviour
 	}
 	void Start ()
 	{
-		m_CuvRad = m_CuvDeg* 0.017453292f; // 2pi / 360
+		m_CuvRad = m_CuvDeg* Mathf.Deg2Rad;
 		
 		// Range(0,9) gives 0 to 8, and five of those nine values are even, so the curve bends
 		// toward +x slightly more often than toward -x.
@@ -46,13 +46,13 @@ public class EnergyCollectting : MonoBehaviour
 		{
 			if(m_TabbedQubeObj)
 			{
-					float a = m_TabbedQubeObj.GetComponent<LaunchingQube>().GetCurrentSpeed();
+					float curSpeed = m_TabbedQubeObj.GetComponent<LaunchingQube>().GetCurrentSpeed();
 					// Keeps the peak speed, so the particle never slows down while the block
 					// decelerates.
-					if(a > m_AccSpeed)
-						m_AccSpeed = a;
+					if(curSpeed > m_AccSpeed)
+						m_AccSpeed = curSpeed;
 					
-					if(a<0)
+					if(curSpeed<0)
 					{
 						//	a qubeObj has been destroyed
 						Destroy(gameObject);

@@ -113,12 +113,12 @@ public class FBManager : MonoBehaviour
         List<string> accountList = new List<string>();
         foreach (var friend in fbData)
         {
-            var testDict = friend as Dictionary<string, object>;
+            var friendDict = friend as Dictionary<string, object>;
             // Only the key's presence is checked, not its value.
-            if (testDict.ContainsKey("installed"))
+            if (friendDict.ContainsKey("installed"))
             {
-                DLString += (testDict["id"].ToString() + ":::::" + testDict["name"].ToString() + "\n");
-                accountList.Add(("facebook:" + testDict["id"].ToString()));
+                DLString += (friendDict["id"].ToString() + ":::::" + friendDict["name"].ToString() + "\n");
+                accountList.Add(("facebook:" + friendDict["id"].ToString()));
             }
 
         }
